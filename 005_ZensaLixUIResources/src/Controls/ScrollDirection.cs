@@ -1,0 +1,11 @@
+/*
+ * Names the two axes along which scrolling can run.
+ */
+namespace ZensaLix.UIResources.Controls
+{
+    public enum ScrollDirection
+    {
+        Vertical,
+        Horizontal
+    }
+}
