@@ -11,7 +11,6 @@ using System.Windows.Data;
 using System.Windows.Interop;
 using System.Windows.Controls;
 using ZensaLix.UIResources.Enums.UI;
-using ZensaLix.UIResources.Data.UI;
 using System.Windows.Input;
 
 namespace ZensaLix.UIResources.Controls

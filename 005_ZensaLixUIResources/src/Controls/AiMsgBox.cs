@@ -13,7 +13,6 @@ using System.Windows.Media;
 using System.Windows.Input;
 using System;
 using System.Runtime.CompilerServices;
-using ZensaLix.UIResources.Utils;
 using ZensaLix.UIResources.Enums;
 using ZensaLix.Utils;
 

@@ -1,5 +1,5 @@
 /*
- * Three display modes, with values fixed at 0, 1 and 2.
+ * Four display modes, with values fixed at 0 to 3.
  */
 namespace ZensaLix.UIResources.Enums
 {
@@ -7,6 +7,7 @@ namespace ZensaLix.UIResources.Enums
     {
         TeachMode = 0,
         PrepareMode = 1,
-        ShowIncludeLacks = 2
+        ShowIncludeLacks = 2,
+        ShowMsgMode = 3
     }
 }

@@ -1,5 +1,5 @@
 /*
- * Three sort states, Unsort, Sorting and Sorted, pinned to values 0, 1 and 2 so that stored
+ * Four sort states, Unsort, Sorting, Sorted and NotSorted, pinned to values 0 to 3 so that stored
  * numbers keep their meaning.
  */
 namespace ZensaLix.UIResources.Enums
@@ -17,6 +17,10 @@ namespace ZensaLix.UIResources.Enums
         /// <summary>
         /// åŽ‹æŠ‘
         /// </summary>
-        Sorted = 2
+        Sorted = 2,
+        /// <summary>
+        /// 无法分拣
+        /// </summary>
+        NotSorted = 3
     }
 }

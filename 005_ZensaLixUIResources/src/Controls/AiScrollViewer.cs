@@ -1,0 +1,11 @@
+/*
+ * The ScrollViewer of the program's screens.
+ */
+using System.Windows.Controls;
+
+namespace ZensaLix.UIResources.Controls
+{
+    public class AiScrollViewer : ScrollViewer
+    {
+    }
+}

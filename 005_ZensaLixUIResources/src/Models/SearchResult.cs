@@ -1,0 +1,9 @@
+/*
+ * What an ISearchDataProvider hands back from a search.
+ */
+namespace ZensaLix.UIResources.Models
+{
+    public class SearchResult
+    {
+    }
+}
