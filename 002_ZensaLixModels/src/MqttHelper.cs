@@ -55,7 +55,7 @@ namespace ZensaLix.Models
             MqttMsg msg = new MqttMsg();
             try
             {
-                var msgEntityList = JsonHelper.Deserialize<List<MqttMsgEntity>>(reqJson);
+                var msgEntityList = JsonConvertUtils.JsonToObject<List<MqttMsgEntity>>(reqJson);
                 msg.order_commodity_ids = msgEntityList.Select(p => p.order_commodity_id).ToList();
                 var first = msgEntityList.First();
                 // Only the first entry's client_id is compared. If it matches this station's id,

@@ -490,7 +490,7 @@ namespace WinSorting.WPF.ViewModels
             var service = BusinessFactory.GetInstance().GetJsonDataService<GetSortCommodityGroupListReq, GetSortCommodityListResp>();
             // A JSON round trip copies the shared request's same-named properties into the group
             // request type; the group request is then sent form-urlencoded, not as JSON.
-            var req = JsonConvertUtils.JsonToObject<GetSortCommodityGroupListReq>(JsonHelper.Serialize(UserCommodityListReq));
+            var req = JsonConvertUtils.JsonToObject<GetSortCommodityGroupListReq>(JsonConvertUtils.ObjToJson(UserCommodityListReq));
             req.select_data = ContextService.GlobalContext.select_data;
             var success = service.GetJsonData(req, out resp, out msg, true, "application/x-www-form-urlencoded");
             if (success && resp.data != null)

@@ -1522,7 +1522,7 @@ namespace WinSorting.WPF.ViewModels
             IJsonDataService<GetSortCommodityGroupListReq, GetSortCommodityListResp> svc = BusinessFactory.GetInstance().GetJsonDataService<GetSortCommodityGroupListReq, GetSortCommodityListResp>();
             // Copies the parent's request through JSON, so setting select_data below leaves the
             // parent's own request object unchanged.
-            GetSortCommodityGroupListReq reqPara = JsonConvertUtils.JsonToObject<GetSortCommodityGroupListReq>(JsonHelper.Serialize(ParentViewModel.UserCommodityListReq));
+            GetSortCommodityGroupListReq reqPara = JsonConvertUtils.JsonToObject<GetSortCommodityGroupListReq>(JsonConvertUtils.ObjToJson(ParentViewModel.UserCommodityListReq));
             UserOrderCommodity commodity = null;
             // A filled list means only the selected product's counts are refreshed, so the request
             // is limited to it; an empty list means the whole list is requested with the global

@@ -821,7 +821,7 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
 
                 var orderLabelsStr = IniUtils.Read(_appConfigFilePath, "Product", "OrderLabels");
                 if (!string.IsNullOrWhiteSpace(orderLabelsStr))
-                    weightModeSettingInfo.OrderLabels = JsonHelper.Deserialize<List<IdName>>(orderLabelsStr);
+                    weightModeSettingInfo.OrderLabels = JsonConvertUtils.JsonToObject<List<IdName>>(orderLabelsStr);
                 else
                     weightModeSettingInfo.OrderLabels = null;
 

@@ -575,7 +575,7 @@ namespace ZensaLix.BusinessCommon.CommonService
                     // Items are serialized and deserialized, so the unit edits below act on the
                     // deserialized objects. They are then ordered top to bottom, and items with
                     // equal top sort by type string in descending order.
-                    var templateData = JsonHelper.Deserialize<List<PrintTemplateData>>(JsonHelper.Serialize(templates.PrintItemList.ToList()))
+                    var templateData = JsonConvertUtils.JsonToObject<List<PrintTemplateData>>(JsonConvertUtils.ObjToJson(templates.PrintItemList.ToList()))
                                         .OrderBy(p => p.style.top).ThenByDescending(p => p.type);
 
                     // Marks jin data: a unit item whose title ends in 斤 but not in 公斤.

@@ -3,7 +3,6 @@
  * OnReturnComplete to receive the final result. DownFileSync starts a transfer from a server
  * address to a local path, and StopHttp can be called to stop it.
  */
-using ZensaLix.Models.LocalModels.Update;
 using System;
 
 namespace ZensaLix.Models.Interfaces.BusinessFramework

@@ -7,7 +7,6 @@
  * bindable IsSelected flag. UnitInfo is a plain unit-and-shelf row.
  */
 using ZensaLix.AiMVVM.Model;
-using ZensaLix.Models.Attributes.Global;
 using ZensaLix.Models.Attributes.Portal;
 using ZensaLix.Models.Enums.Portal;
 using ZensaLix.Models.Interfaces.Json;

@@ -917,19 +917,20 @@ namespace ZensaLix.Models.JsonModels.Commodity
         {
             get
             {
-                // Derived from total_status on every read. "1" gives UNSORTED, "2" gives SORTED,
-                // and null or any other code gives NOT_OP.
+                // Derived from total_status on every read. "1" gives Sorting, "2" gives Sorted,
+                // and null or any other code gives NotSorted. The enum is named in full because
+                // the inherited SortStatus property hides it here.
                 if (total_status == "1")
                 {
-                    _sortingStatus = SortStatus.UNSORTED;
+                    _sortingStatus = UIResources.Enums.SortStatus.Sorting;
                 }
                 else if (total_status == "2")
                 {
-                    _sortingStatus = SortStatus.SORTED;
+                    _sortingStatus = UIResources.Enums.SortStatus.Sorted;
                 }
                 else
                 {
-                    _sortingStatus = SortStatus.NOT_OP;
+                    _sortingStatus = UIResources.Enums.SortStatus.NotSorted;
                 }
                 return _sortingStatus;
             }

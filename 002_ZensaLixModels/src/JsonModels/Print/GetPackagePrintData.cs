@@ -155,8 +155,8 @@ namespace ZensaLix.Models.JsonModels.Print
         /// </summary>
         public PrintTemplate INCLU_ITEM { get; set; }
 
-        private System.Collections.ObjectModel.ObservableCollection<PrintTemplate> _printDataList;
-        public System.Collections.ObjectModel.ObservableCollection<PrintTemplate> PrintDataList { get => _printDataList ?? (_printDataList = new System.Collections.ObjectModel.ObservableCollection<PrintTemplate>()); set { _printDataList = value; RaisePropertyChanged(); } }
+        private global::System.Collections.ObjectModel.ObservableCollection<PrintTemplate> _printDataList;
+        public global::System.Collections.ObjectModel.ObservableCollection<PrintTemplate> PrintDataList { get => _printDataList ?? (_printDataList = new global::System.Collections.ObjectModel.ObservableCollection<PrintTemplate>()); set { _printDataList = value; RaisePropertyChanged(); } }
 
     }
 

@@ -6,7 +6,6 @@
 using ZensaLix.AiMVVM.Model;
 using ZensaLix.Models.Attributes.Portal;
 using ZensaLix.Models.Enums.Portal;
-using ZensaLix.UIResources.Configuration;
 using System.Collections.ObjectModel;
 
 namespace ZensaLix.Models.JsonModels.Public

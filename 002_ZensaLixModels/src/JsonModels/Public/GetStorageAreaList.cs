@@ -7,7 +7,6 @@
 using ZensaLix.AiMVVM.Model;
 using ZensaLix.Models.Attributes.Portal;
 using ZensaLix.Models.Enums.Portal;
-using ZensaLix.Models.JsonModels.ShopManage;
 using ZensaLix.Utils;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

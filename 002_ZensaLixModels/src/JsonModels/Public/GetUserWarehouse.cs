@@ -4,7 +4,6 @@
  */
 using ZensaLix.Models.Attributes.Portal;
 using ZensaLix.Models.Enums.Portal;
-using ZensaLix.UIResources.Configuration;
 using System.Collections.Generic;
 
 namespace ZensaLix.Models.JsonModels.Public

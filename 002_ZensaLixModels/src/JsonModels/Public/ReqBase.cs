@@ -3,7 +3,6 @@
  * built from a tag collection shared by every request.
  */
 using ZensaLix.Models.Interfaces.Json;
-using ZensaLix.UIResources.Configuration;
 using System.Collections.ObjectModel;
 using System.Linq;
 

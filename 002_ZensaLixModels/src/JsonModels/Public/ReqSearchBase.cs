@@ -394,7 +394,7 @@ namespace ZensaLix.Models.JsonModels.Public
         /// <summary>
         /// 商品标签
         /// </summary>
-        public static System.Collections.ObjectModel.ObservableCollection<IdName> SelectedGoodsTags { get; set; }
+        public static global::System.Collections.ObjectModel.ObservableCollection<IdName> SelectedGoodsTags { get; set; }
 
         /// <summary>
         /// 商品标签名称

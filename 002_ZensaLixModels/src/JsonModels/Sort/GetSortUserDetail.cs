@@ -8,7 +8,6 @@
 using ZensaLix.Models.Attributes.Portal;
 using ZensaLix.Models.Enums.Portal;
 using ZensaLix.Models.JsonModels.Public;
-using ZensaLix.Models.JsonModels.ShopManageNew;
 using ZensaLix.Utils;
 using NewLife.Log;
 using System.Collections.ObjectModel;

@@ -8,7 +8,6 @@ using ZensaLix.AiMVVM.Model;
 using ZensaLix.Models.Attributes.Portal;
 using ZensaLix.Models.Enums.Portal;
 using ZensaLix.Models.JsonModels.Public;
-using ZensaLix.Models.JsonModels.Utensils;
 using System.Collections.ObjectModel;
 
 namespace ZensaLix.Models.JsonModels.Sort

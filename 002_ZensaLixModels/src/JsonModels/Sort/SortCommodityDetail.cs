@@ -13,7 +13,6 @@ using ZensaLix.Models.Attributes.Portal;
 using ZensaLix.Models.Enums.Portal;
 using ZensaLix.Models.JsonModels.Commodity;
 using ZensaLix.Models.JsonModels.Public;
-using ZensaLix.Models.JsonModels.Utensils;
 using System.Collections.ObjectModel;
 
 namespace ZensaLix.Models.JsonModels.Sort

@@ -4,7 +4,6 @@
  * attribute.
  */
 using ZensaLix.Models.Attributes.Portal;
-using ZensaLix.Models.Enums.BusinessFramework;
 using ZensaLix.Models.Enums.Portal;
 using ZensaLix.Models.Interfaces.Json;
 using ZensaLix.Models.JsonModels.Public;

@@ -2,7 +2,6 @@
  * ResultCode and ResultMessage are two views of one value. Reading the message recomputes it from
  * the enum text of ResultCode. Writing a message parses it back into a ServerResults value.
  */
-using ZensaLix.Models.Enums.BusinessFramework;
 using ZensaLix.Models.Interfaces.Json;
 using ZensaLix.Utils;
 
