@@ -55,7 +55,7 @@ namespace ZensaLix.HttpCommon
         /// and xBussinessTime come from the last attempt, and the 5000 ms default here overrides
         /// SendHttpRequest's 10000.
         /// </summary>
-        public static string SendRequest(string reqJson, string portalUri,out string xBussinessTime, WebHeaderCollection webheader, IWebProxy proxy, RequestMethods requestMethod = RequestMethods.Post, int retryCounts = 0, int timeout = 5000)
+        public static string SendRequest(string reqJson, string portalUri,out string xBussinessTime, WebHeaderCollection webheader, IWebProxy proxy, RequestMethods requestMethod = RequestMethods.POST, int retryCounts = 0, int timeout = 5000)
         {
            var retValue = SendHttpRequest(portalUri, reqJson, webheader, out xBussinessTime, proxy, requestMethod, timeout);
             while (!retValue.ToLower().Contains("\"ServerResult\":{\"ResultCode\"".ToLower()) &&!retValue.Contains("\"status\":1") && retryCounts > 0)
@@ -68,7 +68,7 @@ namespace ZensaLix.HttpCommon
 
    
 
-        private static string SendHttpRequest(string url, string req, WebHeaderCollection webheader, out string xBussinessTime, IWebProxy proxy, RequestMethods requestMethod = RequestMethods.Post, int timeout = 10000)
+        private static string SendHttpRequest(string url, string req, WebHeaderCollection webheader, out string xBussinessTime, IWebProxy proxy, RequestMethods requestMethod = RequestMethods.POST, int timeout = 10000)
         { 
             Stopwatch watch = new Stopwatch();
             watch.Start();
@@ -134,7 +134,7 @@ namespace ZensaLix.HttpCommon
                         request.CookieContainer.Add(Cookie);
                     }
                     // Only POST writes the body; for other methods req is encoded but not sent.
-                    if (requestMethod == RequestMethods.Post)
+                    if (requestMethod == RequestMethods.POST)
                     {
                         request.ContentLength = postData.Length;
                         var reqStream = request.GetRequestStream();

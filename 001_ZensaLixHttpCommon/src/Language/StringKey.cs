@@ -23,7 +23,7 @@ namespace ZensaLix.HttpCommon.Language
                 // copy.
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "Local network is unavailable, please check the network";
                     default:
                         return "本地网络不可用，请检查网络连接";
@@ -42,7 +42,7 @@ namespace ZensaLix.HttpCommon.Language
                 // HttpUpLoad.Check reports for an empty ServerUrl.
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "The server address is empty";
                     default:
                         return "服务器地址为空";
@@ -59,7 +59,7 @@ namespace ZensaLix.HttpCommon.Language
             {
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "The save address is empty";
                     default:
                         return "保存地址为空";
@@ -76,7 +76,7 @@ namespace ZensaLix.HttpCommon.Language
             {
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "The file is occupied";
                     default:
                         return "文件被占用";
@@ -93,7 +93,7 @@ namespace ZensaLix.HttpCommon.Language
             {
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "File already exists";
                     default:
                         return "文件已存在";
@@ -112,7 +112,7 @@ namespace ZensaLix.HttpCommon.Language
                 // cancellation, and that HttpWebDownload.DoWork reports when IsEmploy is true.
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "Stop Http interlinking";
                     default:
                         return "停止http链接";
@@ -131,7 +131,7 @@ namespace ZensaLix.HttpCommon.Language
                 // mark, when a download throws.
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "Anomalies in downloading the file";
                     default:
                         return "文件下载出现异常";
@@ -150,7 +150,7 @@ namespace ZensaLix.HttpCommon.Language
                 // its fixed failure message.
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "Anomalies in requesting the file";
                     default:
                         return "请求出现异常";
@@ -167,7 +167,7 @@ namespace ZensaLix.HttpCommon.Language
             {
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "The response of file uploading appears abnormal";
                     default:
                         return "文件上传响应出现异常";
@@ -184,7 +184,7 @@ namespace ZensaLix.HttpCommon.Language
             {
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "The request of file uploading appears abnormal";
                     default:
                         return "文件上传请求出现异常";
@@ -201,7 +201,7 @@ namespace ZensaLix.HttpCommon.Language
             {
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "The request of file uploading appears abnormal";
                     default:
                         return "文件上传请求出现异常";
@@ -220,7 +220,7 @@ namespace ZensaLix.HttpCommon.Language
                 // an empty LocalUrl.
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "The local file path is empty";
                     default:
                         return "本地文件路径为空";
@@ -237,7 +237,7 @@ namespace ZensaLix.HttpCommon.Language
             {
                 switch (LanguageTypeStroage.LanguageType)
                 {
-                    case Utils.LanguageTypes.English:
+                    case Utils.LanguageTypes.en_US:
                         return "Failed to connect to server. Please check the network";
                     default:
                         return "服务器连接失败，请检查网络是否正常！";

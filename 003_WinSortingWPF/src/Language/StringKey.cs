@@ -90,7 +90,7 @@ namespace WinSorting.WPF.Language
         {
             // This property tests for Chinese instead of English, and both branches return the
             // same Chinese text, so the result does not depend on the language setting.
-            get { return LanguageService.LanguageType == ZensaLix.Utils.LanguageTypes.Chinese ? "客户端版本与服务器版本{0}不匹配，继续使用可能会导致软件运行不稳定，请联系“系统管理员”。" : "客户端版本与服务器版本{0}不匹配，继续使用可能会导致软件运行不稳定，请联系“系统管理员”。"; }
+            get { return LanguageService.LanguageType == ZensaLix.Utils.LanguageTypes.zh_CN ? "客户端版本与服务器版本{0}不匹配，继续使用可能会导致软件运行不稳定，请联系“系统管理员”。" : "客户端版本与服务器版本{0}不匹配，继续使用可能会导致软件运行不稳定，请联系“系统管理员”。"; }
         }
 
         public string cmd_Login

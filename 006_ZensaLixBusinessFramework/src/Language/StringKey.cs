@@ -22,7 +22,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     return "Failed to save the picture. Please try again";
                 }
@@ -39,7 +39,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     // Both texts end in an open clause so that callers can append the type name
                     // directly after them.
@@ -56,7 +56,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     return "The server is inaccessible, please check your network";
                 }
@@ -71,7 +71,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     return "No data on config item is obtained, please check the config file.";
                 }
@@ -86,7 +86,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     return "Unable to get the configuration information of the current system module";
                 }
@@ -101,7 +101,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     return "Initializing network config...";
                 }
@@ -126,7 +126,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     return "Failed to create the user data folder. Please check whether you have the relevant permission";
                 }
@@ -141,7 +141,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     return "Failed to clear the temporary file, probably because the file is occupied";
                 }
@@ -156,7 +156,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     return "Checking system environment...";
                 }
@@ -170,7 +170,7 @@ namespace ZensaLix.BusinessFramework.Language
         {
             get
             {
-                if (ContextService.GlobalContext.LanguageType == LanguageTypes.En)
+                if (ContextService.GlobalContext.LanguageType == LanguageTypes.en_US)
                 {
                     return ">Compatibility check failed";
                 }
