@@ -22,7 +22,7 @@ namespace ZensaLix.Utils
 		/// <summary>
 		/// 由EnumDescription文字或成员名找回成员，都不符时为默认值
 		/// </summary>
-		public static T StringToEnum<T>(string text) where T : struct
+		public static T StringToEnum<T>(this string text) where T : struct
 		{
 			foreach (T value in Enum.GetValues(typeof(T)))
 			{

@@ -8,12 +8,12 @@ namespace ZensaLix.Utils
 {
 	public static class JsonConvertUtils
 	{
-		public static string ObjToJson(object obj)
+		public static string ObjToJson(this object obj)
 		{
 			return JsonConvert.SerializeObject(obj);
 		}
 
-		public static T JsonToObject<T>(string json)
+		public static T JsonToObject<T>(this string json)
 		{
 			return JsonConvert.DeserializeObject<T>(json);
 		}

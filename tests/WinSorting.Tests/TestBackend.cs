@@ -14,7 +14,7 @@ namespace WinSorting.Tests
 	{
 		public class Received
 		{
-			public string Method, Path, Body;
+			public string Method, Path, Query, Body;
 			public NameValueCollectionLike Headers;
 		}
 
@@ -64,7 +64,7 @@ namespace WinSorting.Tests
 				HttpListenerContext context;
 				try { context = await _listener.GetContextAsync(); }
 				catch (Exception) { return; }
-				var received = new Received { Method = context.Request.HttpMethod, Path = context.Request.Url.AbsolutePath, Headers = new NameValueCollectionLike() };
+				var received = new Received { Method = context.Request.HttpMethod, Path = context.Request.Url.AbsolutePath, Query = context.Request.Url.Query, Headers = new NameValueCollectionLike() };
 				foreach (string key in context.Request.Headers.AllKeys) received.Headers[key] = context.Request.Headers[key];
 				using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) received.Body = reader.ReadToEnd();
 				lock (Requests) Requests.Add(received);

@@ -61,7 +61,7 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
                 var iwebproxy = HttpProxyHelper.GetInstance().GetwWebProxy();
                 _downLoad = new HttpDownload(webHeader,iwebproxy) { OnDataProcess = OnProcess };
 
-                _downLoad.SetParam(strServerUrl, strLocUrl);//设置参数
+                _downLoad.SetParam(strServerUrl, strLocUrl, null);//设置参数
                 string strResponseString;
                 Exception ex;
                 //发出请求

@@ -2,9 +2,7 @@ using ZensaLix.HttpCommon;
 using ZensaLix.Models;
 using ZensaLix.Models.Enums.Portal;
 using ZensaLix.Models.JsonModels.System;
-using ZensaLix.Models.LocalModels.AppPortal;
 using ZensaLix.Models.LocalModels.BusinessFramework;
-using ZensaLix.Models.LocalModels.WinSorting;
 using ZensaLix.Utils;
 using Newtonsoft.Json;
 using System;
@@ -19,7 +17,7 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
 {
     public class LocalConfigService
     {
-        private static readonly string _serverConfigFilePath = AppDomain.CurrentDomain.BaseDirectory + @"Config\AppPortalConfig.xml";
+        private static readonly string _serverConfigFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "AppPortalConfig.xml");
         public static readonly string _appConfigFilePath = $"..\\WinSorting\\Config\\AppConfig.ini"; 
 
 

@@ -5,8 +5,6 @@
  */
 using ZensaLix.BusinessFramework.Models;
 using ZensaLix.BusinessFramework.RemoteHelpers;
-using ZensaLix.Models.Server;
-using ZensaLix.Models.Server.Config;
 using ZensaLix.Utils;
 using System;
 using System.Net.NetworkInformation;

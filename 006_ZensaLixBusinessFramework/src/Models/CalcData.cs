@@ -1,7 +1,6 @@
 /*
  * Amount precision levels, valued 0 to 2 as named, and rounding modes numbered from 1.
  */
-using ZensaLix.Models.Local;
 using ZensaLix.Utils;
 
 namespace ZensaLix.BusinessFramework.Models

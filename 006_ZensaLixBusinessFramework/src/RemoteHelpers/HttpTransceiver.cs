@@ -16,7 +16,6 @@ using ZensaLix.Models.LocalModels.BusinessFramework;
 using ZensaLix.Utils;
 using System.Net;
 using ZensaLix.Models.Enums.General;
-using ZensaLix.Models.JsonModels.LogHandler;
 using ZensaLix.BusinessFramework.Language;
 
 namespace ZensaLix.BusinessFramework.RemoteHelpers
@@ -33,7 +32,7 @@ namespace ZensaLix.BusinessFramework.RemoteHelpers
         {
             // The HTTP object is configured with SetParam and then queued with AddHttp; its
             // completion handler is attached afterwards.
-            HttpBase httpBase = HttpManager.GetInstance().CreateHttp(transceiverFactor.Headers, transceiverFactor.WebProxy, NetType.Json);
+            HttpBase httpBase = HttpManager.GetInstance().CreateHttp(transceiverFactor.Headers, transceiverFactor.WebProxy, NetType.HttpJson);
             string dataJson = string.Empty;
             if (req != null)
             {
@@ -99,7 +98,7 @@ namespace ZensaLix.BusinessFramework.RemoteHelpers
             string dataJson = "";
             // For GET the parameter string is appended directly to the URL. The form branch below
             // trims a leading '?' from the same output before using it as a body.
-            if (portalInfo.RequestMethod == RequestMethods.Get)
+            if (portalInfo.RequestMethod == RequestMethods.GET)
             {
                 dataJson = ObjectUtils.ObjectToUrlParams(req);
                 portalUrl += dataJson;
@@ -203,7 +202,7 @@ namespace ZensaLix.BusinessFramework.RemoteHelpers
             {
                 string header;
                 respJson =
-                    HttpJsonRequest.SendRequest(reqJson, portalUrl, out header, headers, webProxy, RequestMethods.Post, 0, 5000);
+                    HttpJsonRequest.SendRequest(reqJson, portalUrl, out header, headers, webProxy, RequestMethods.POST, 0, 5000);
 
             }
 

@@ -117,9 +117,8 @@ namespace ZensaLix.BusinessFramework.RemoteHelpers
                 }
             }
 
-            // Unlike DefaultPortalUri, no port is added here; the address and BasePath are joined
-            // directly.
-            string portalUri = ip + portalSetitingInfo.BasePath;
+            // As in DefaultPortalUri, the port follows the address when one is set.
+            string portalUri = ip + (string.IsNullOrEmpty(portalSetitingInfo.Port) ? "" : ":" + portalSetitingInfo.Port) + portalSetitingInfo.BasePath;
             if (!portalUri.ToLower().StartsWith("http://") && !portalUri.ToLower().StartsWith("https://"))
             {
                 portalUri = "http://" + portalUri;

@@ -17,6 +17,12 @@ namespace ZensaLix.Models.Enums.Portal
         /// 主入口，如AiPosMobile为主入口
         /// </summary>
         [EnumDescription("MainPortal")]
-        MainPortal = 1
+        MainPortal = 1,
+
+        /// <summary>
+        /// 分拣入口，本地服务器配置中未写PortalType的条目
+        /// </summary>
+        [EnumDescription("YPSSORTING")]
+        YPSSORTING = 2
     }
 }

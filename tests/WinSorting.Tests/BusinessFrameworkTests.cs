@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Xunit;
+using ZensaLix.BusinessFramework;
+using ZensaLix.BusinessFramework.BaseBusiness;
+using ZensaLix.Models.JsonModels.System;
+
+namespace WinSorting.Tests
+{
+	[Collection("Backend")]
+	public class BusinessFrameworkTests
+	{
+		[Fact]
+		public void LoginSendsNameAndPasswordAndGetsTheToken()
+		{
+			using (var backend = BackendCollection.Start())
+			{
+				backend.Answer("/sortApi/login/login", "{\"status\":\"1\",\"message\":\"\",\"data\":{\"sid\":\"S1\",\"token\":\"T1\",\"user_name\":\"admin\"}}");
+				LoginResp resp;
+				string msg;
+				bool ok = BusinessFactory.GetInstance().GetJsonDataService<LoginReq, LoginResp>().GetJsonData(new LoginReq { name = "admin", password = "p w" }, out resp, out msg);
+
+				Assert.True(ok);
+				Assert.Equal("T1", resp.data.token);
+				var sent = backend.Last("/sortApi/login/login");
+				Assert.Equal("GET", sent.Method);
+				Assert.Contains("name=admin", sent.Query);
+				Assert.Contains("password=p%20w", sent.Query);
+			}
+		}
+
+		[Fact]
+		public void RefusedOrUnreachableBackendGivesFalseWithTheMessage()
+		{
+			using (var backend = BackendCollection.Start())
+			{
+				backend.Answer("/sortApi/login/login", "{\"status\":\"0\",\"message\":\"密码错误\"}");
+				LoginResp resp;
+				string msg;
+				Assert.False(BusinessFactory.GetInstance().GetJsonDataService<LoginReq, LoginResp>().GetJsonData(new LoginReq { name = "admin", password = "x" }, out resp, out msg));
+				Assert.Equal("密码错误", msg);
+			}
+			LoginResp none;
+			string downMsg;
+			Assert.False(BusinessFactory.GetInstance().GetJsonDataService<LoginReq, LoginResp>().GetJsonData(new LoginReq { name = "admin" }, out none, out downMsg));
+			Assert.False(string.IsNullOrEmpty(downMsg));
+		}
+
+		[Fact]
+		public void BasketLoaderFillsTheGlobalContext()
+		{
+			using (var backend = BackendCollection.Start())
+			{
+				backend.Answer("/sortApi/sort/BasketList", "{\"status\":\"1\",\"data\":[{\"id\":3,\"name\":\"大筐\",\"weight\":\"0.5\"}]}");
+				ContextService.GetBasketList();
+				Assert.Equal("大筐", ContextService.GlobalContext.BasketList.Single().name);
+			}
+		}
+
+		[Fact]
+		public void ConfigValuesAndSavedLoginAreReadBack()
+		{
+			var config = BusinessFactory.GetInstance().GetAppConfigService();
+			config.SetConfigValue("ShowColumnTag", "否");
+			Assert.Equal("否", config.GetConfigValue("ShowColumnTag", "是"));
+			Assert.Equal("是", config.GetConfigValue("NeverWritten", "是"));
+
+			Assert.True(config.SaveUserInfo("admin", "secret"));
+			var saved = config.GetUserInfo();
+			Assert.Equal("admin", saved.name);
+			Assert.Equal("secret", saved.password);
+		}
+
+		[Fact]
+		public void ExtractServiceUnpacksAZip()
+		{
+			string zip = Path.GetTempFileName();
+			using (var archive = ZipFile.Open(zip, ZipArchiveMode.Update))
+			using (var writer = new StreamWriter(archive.CreateEntry("a.txt").Open()))
+				writer.Write("hello");
+			string target = "extract_" + Guid.NewGuid().ToString("N");
+			try
+			{
+				new ExtractService().ExtractFileSync(zip, target);
+				Assert.Equal("hello", File.ReadAllText(Path.Combine(target + "\\", "a.txt")));
+			}
+			finally
+			{
+				File.Delete(zip);
+				if (Directory.Exists(target + "\\")) Directory.Delete(target + "\\", true);
+				if (Directory.Exists(target)) Directory.Delete(target, true);
+			}
+		}
+
+		[Fact]
+		public void DownFileBizSavesTheServedFile()
+		{
+			using (var backend = BackendCollection.Start())
+			{
+				backend.Answer("/files/update.txt", "new version");
+				string local = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "update.txt");
+				bool? result = null;
+				var biz = new DownFileBiz { OnReturnComplete = (ok, text, data) => result = ok };
+				biz.DownFileSync(backend.Url + "files/update.txt", local);
+				Assert.True(result);
+				Assert.Equal("new version", File.ReadAllText(local));
+				Directory.Delete(Path.GetDirectoryName(local), true);
+			}
+		}
+	}
+}
