@@ -8,7 +8,7 @@
  * beforehand.
  */
 using ZensaLix.BusinessFramework;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Models;
 using ZensaLix.Models;
 using ZensaLix.Utils;

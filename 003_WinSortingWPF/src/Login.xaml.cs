@@ -8,7 +8,7 @@
  */
 using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.Base;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Models;
 using ZensaLix.Extension;
 using ZensaLix.Models;

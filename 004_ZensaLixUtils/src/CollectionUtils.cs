@@ -1,7 +1,8 @@
 /*
- * Null-safe emptiness checks for collections.
+ * Null-safe emptiness checks for collections, and adding many items to one.
  */
 using System.Collections;
+using System.Collections.Generic;
 
 namespace ZensaLix.Utils
 {
@@ -15,6 +16,12 @@ namespace ZensaLix.Utils
 		public static bool IsNotEmpty(ICollection collection)
 		{
 			return !IsEmpty(collection);
+		}
+
+		public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+		{
+			foreach (var item in items)
+				collection.Add(item);
 		}
 	}
 }

@@ -59,7 +59,7 @@ namespace ZensaLix.BusinessFramework
         /// </summary>
         public static PrintTemplate GetPrintTemplate(string id)
         {
-            return Get(new GetPrintTemplateReq { id = id }, out GetPrintTemplateResp resp) ? resp.data?.INCLU_ITEM : null;
+            return Get(new GetPrintTemplateReq { id = id }, out GetPrintTemplateResp resp) ? Checked(resp.data?.INCLU_ITEM) : null;
         }
 
         /// <summary>
@@ -67,7 +67,15 @@ namespace ZensaLix.BusinessFramework
         /// </summary>
         public static PrintTemplate GetPackagePrintTemplate()
         {
-            return Get(new GetPrintTemplateReq { type = "PACKAY" }, out GetPrintTemplateResp resp) ? resp.data?.INCLU_ITEM : null;
+            return Get(new GetPrintTemplateReq { type = "PACKAY" }, out GetPrintTemplateResp resp) ? Checked(resp.data?.INCLU_ITEM) : null;
+        }
+
+        // A template has print data when its tpl_data holds the label items.
+        private static PrintTemplate Checked(PrintTemplate template)
+        {
+            if (template != null)
+                template.HasTemplate = !string.IsNullOrEmpty(template.tpl_data);
+            return template;
         }
 
         public static void GetBasketList()

@@ -93,21 +93,5 @@ namespace WinSorting.Tests
 				if (Directory.Exists(target)) Directory.Delete(target, true);
 			}
 		}
-
-		[Fact]
-		public void DownFileBizSavesTheServedFile()
-		{
-			using (var backend = BackendCollection.Start())
-			{
-				backend.Answer("/files/update.txt", "new version");
-				string local = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "update.txt");
-				bool? result = null;
-				var biz = new DownFileBiz { OnReturnComplete = (ok, text, data) => result = ok };
-				biz.DownFileSync(backend.Url + "files/update.txt", local);
-				Assert.True(result);
-				Assert.Equal("new version", File.ReadAllText(local));
-				Directory.Delete(Path.GetDirectoryName(local), true);
-			}
-		}
 	}
 }

@@ -4,7 +4,7 @@
  * back to Visible. Nothing here reads or clears the text box, so typed text stays when the dialog
  * is hidden.
  */
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models;
 using ZensaLix.Models.JsonModels.SortBasket;
 using ZensaLix.Utils;

@@ -8,7 +8,7 @@
  * Cancel only hides it.
  */
 using ZensaLix.BusinessFramework;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models;
 using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.Models.JsonModels.Sort;

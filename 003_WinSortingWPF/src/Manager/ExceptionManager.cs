@@ -16,7 +16,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Threading;
 using System.Threading;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.BaseBusiness;
  
 using WinSorting.WPF.Language;

@@ -6,7 +6,7 @@ using ZensaLix.AiMVVM.Model;
 using ZensaLix.AiMVVM.ViewModel;
 using ZensaLix.BusinessCommon.BaseBusiness;
 using ZensaLix.BusinessCommon.CommonService;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Models.LocalModels.BusinessFramework;
 using ZensaLix.UIResources.Enums;

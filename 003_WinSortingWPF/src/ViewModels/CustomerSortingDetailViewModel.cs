@@ -16,7 +16,7 @@ using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.BusinessCommon.UserControls.WndKeyBoardControl;
 using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.BaseBusiness;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Models;
 using ZensaLix.Models.Enums.General;
@@ -533,7 +533,7 @@ namespace WinSorting.WPF.ViewModels
 			// on to submit.
 			if (curWeight == 0)
 			{
-				var result2 = CommonService.MsgBoxService.ShowMsg("当前分拣重量为0，是否确定分拣？", MsgButton.OKCancle, "提示", ShowModes.Error);
+				var result2 = CommonService.MsgBoxService.ShowMsg("当前分拣重量为0，是否确定分拣？", MsgButton.OkCancel, "提示", ShowModes.Error);
 				if (result2 == MsgResult.Cancel)
 				{
 					return false;
@@ -823,7 +823,7 @@ namespace WinSorting.WPF.ViewModels
 			//有未分拣的订单，提示是否将所有订单的商品全部分拣
 			if (resp.message.Contains("确定全部打印"))
 			{
-				var result = CommonService.MsgBoxService.ShowMsg(resp.message, MsgButton.OKCancle, "提示", ShowModes.Warning);
+				var result = CommonService.MsgBoxService.ShowMsg(resp.message, MsgButton.OkCancel, "提示", ShowModes.Warning);
 				if (result != MsgResult.OK)
 					return;
 

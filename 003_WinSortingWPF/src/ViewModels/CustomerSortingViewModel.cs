@@ -11,7 +11,7 @@ using ZensaLix.AiMVVM.ViewModel;
 using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.BaseBusiness;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Models;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Models;

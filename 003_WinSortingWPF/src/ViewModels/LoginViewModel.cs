@@ -27,7 +27,7 @@ using ZensaLix.Models.JsonModels.Update;
 using System.Windows.Input;
 using System.Xml.Linq;
 using ZensaLix.Models.JsonModels.Public;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.BaseBusiness;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.HttpCommon;

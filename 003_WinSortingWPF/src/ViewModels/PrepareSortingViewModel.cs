@@ -12,7 +12,7 @@ using ZensaLix.AiMVVM.Model;
 using ZensaLix.AiMVVM.ViewModel;
 using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.BusinessFramework;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models;
 using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.Models.JsonModels.Sort;

@@ -687,7 +687,7 @@ namespace WinSorting.WPF.ViewModels
             }
             // The server's message is shown with OK and Cancel, and the sort runs with print type
             // 3 only after OK.
-            if (MsgBoxService.ShowMsg(resp.message, button: MsgButton.OKCancel) != MsgResult.OK)
+            if (MsgBoxService.ShowMsg(resp.message, button: MsgButton.OkCancel) != MsgResult.OK)
             {
                 return;
             }

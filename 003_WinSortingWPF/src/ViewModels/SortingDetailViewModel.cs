@@ -14,7 +14,7 @@ using ZensaLix.AiMVVM.ViewModel;
 using ZensaLix.BusinessCommon;
 using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.BaseBusiness;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Models;
 using ZensaLix.Models.Enums.General;

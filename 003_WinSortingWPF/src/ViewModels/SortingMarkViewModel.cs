@@ -14,7 +14,7 @@ using ZensaLix.AiMVVM.Model;
 using ZensaLix.AiMVVM.ViewModel;
 using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.BusinessFramework;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Models;
 using ZensaLix.Models.Abstract;

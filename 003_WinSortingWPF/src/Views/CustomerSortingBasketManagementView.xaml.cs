@@ -76,7 +76,7 @@ namespace WinSorting.WPF.Views
             var vm = DataContext as CustomerSortingBasketManagementViewModel;
             // Only Cancel stops the delete; any other result proceeds, and the dialog hides once
             // the view model calls back.
-            var ret = ZensaLix.UIResources.Services.MsgBoxService.ShowMsg("确定删除此框？删除后框中的商品会自动进入到未分配框商品列表中", ZensaLix.UIResources.Enums.MsgButton.OKCancel,"提示");
+            var ret = ZensaLix.UIResources.Services.MsgBoxService.ShowMsg("确定删除此框？删除后框中的商品会自动进入到未分配框商品列表中", ZensaLix.UIResources.Enums.MsgButton.OkCancel,"提示");
             if(ret == ZensaLix.UIResources.Enums.MsgResult.Cancel)
             {
                 return;

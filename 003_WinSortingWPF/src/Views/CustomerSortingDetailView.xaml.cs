@@ -14,7 +14,7 @@ using ZensaLix.BusinessFramework.BaseBusiness;
 using ZensaLix.BusinessFramework.BusinessLogic.Commodity;
 using ZensaLix.BusinessFramework.BusinessLogic.Settings;
 using ZensaLix.BusinessFramework.BusinessLogic.Sort;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models;
 using ZensaLix.Models.Enums.General;
 using ZensaLix.Models.Enums.Pos;
@@ -796,7 +796,7 @@ namespace WinSorting.WPF.Views
                         return;
                     }
                     if (MsgBoxService.ShowMsg($"总共有 {ids.Count} 个标签需要打印，是否确定打印？",
-                        MsgButton.OkCannel, "提示", ShowModes.Simple) == MsgResult.Ok)
+                        MsgButton.OkCancel, "提示", ShowModes.Simple) == MsgResult.Ok)
                     {
                         // Example: ids a, b and c first show the confirmation with 3, then print
                         // "a,b,c" in the current SortBy order.

@@ -7,7 +7,7 @@
  * into host grids that are cleared first, so each host shows one overlay at a time.
  */
 using ZensaLix.BusinessFramework;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models.Enums.General;
 using ZensaLix.Models.JsonModels.Commodity;
 using ZensaLix.Models.JsonModels.Sort;

@@ -326,7 +326,7 @@ namespace WinSorting.WPF.Views
         private void AiButton_Click(object sender, RoutedEventArgs e)
         {
             // The reset steps below run only when the dialog result is Cancel.
-            if (MsgBoxService.ShowMsg("初始化配置之后，需要填写企业域名或者企业编码，是否确定？", ZensaLix.UIResources.Enums.MsgButton.OKCancel) == ZensaLix.UIResources.Enums.MsgResult.Cancel)
+            if (MsgBoxService.ShowMsg("初始化配置之后，需要填写企业域名或者企业编码，是否确定？", ZensaLix.UIResources.Enums.MsgButton.OkCancel) == ZensaLix.UIResources.Enums.MsgResult.Cancel)
             {
                 // Clears the saved address and saves default portal settings with device id "1",
                 // so the portal setup window opens with an empty address.

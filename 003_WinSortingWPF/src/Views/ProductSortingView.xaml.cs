@@ -11,7 +11,7 @@
 using ZensaLix.BusinessCommon;
 using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.BusinessCommon.Models;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.Models.JsonModels.Sort;
 using ZensaLix.UIResources;
@@ -630,7 +630,7 @@ namespace WinSorting.WPF.Views
                         MsgBoxService.ShowMsg("没有要打印的商品", "");
                         return;
                     }
-                    if (MsgBoxService.ShowMsg($"总共有 {printDatas.Count} 个标签需要打印，是否确定打印？", MsgButton.OKCancel, "提示") != MsgResult.OK)//询问是否确定打印
+                    if (MsgBoxService.ShowMsg($"总共有 {printDatas.Count} 个标签需要打印，是否确定打印？", MsgButton.OkCancel, "提示") != MsgResult.OK)//询问是否确定打印
                     {
                         return;//未确认打印时，中断执行打印流程
                     }

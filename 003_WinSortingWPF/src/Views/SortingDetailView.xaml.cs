@@ -755,7 +755,7 @@ namespace WinSorting.WPF.Views
                     // labels are then sent as one comma-joined string together with the view
                     // model's SortBy.
                     if (MsgBoxService.ShowMsg(string.Format("总共有 {0} 个标签需要打印，是否确定打印？", result.Count),
-                             MsgButton.OKCancel, "提示", ShowModes.OK) != MsgResult.OK)
+                             MsgButton.OkCancel, "提示", ShowModes.OK) != MsgResult.OK)
                     {
                         return;
                     }

@@ -35,7 +35,7 @@ namespace ZensaLix.BusinessCommon.CommonService
 
         public static MsgResult ShowMsg(string content, string title = "", ShowModes showMode = ShowModes.ShowMsgMode)
         {
-            return ShowMsg(content, MsgButton.CancelConfirm, null, title, showMode);
+            return ShowMsg(content, MsgButton.OkCancel, null, title, showMode);
         }
 
         public static MsgResult ShowMsg(string content, MsgButton msgButton, string title = "", ShowModes showMode = ShowModes.ShowMsgMode)
@@ -46,7 +46,7 @@ namespace ZensaLix.BusinessCommon.CommonService
         public static MsgResult ShowMsg(string content, Window owner, string title = "",
             ShowModes showMode = ShowModes.ShowMsgMode)
         {
-            return ShowMsg(content, MsgButton.CancelConfirm, owner, title, showMode);
+            return ShowMsg(content, MsgButton.OkCancel, owner, title, showMode);
         }
 
         public static MsgResult ShowMsg(string msgContent, MsgButton msgButton, Window owner, string title = "",
@@ -81,7 +81,7 @@ namespace ZensaLix.BusinessCommon.CommonService
                         aimsbx.ShowMode = showMode;
                         // Lack mode also turns on the include-lacks option, whose saved value is
                         // loaded before the dialog and stored after it closes.
-                        aimsbx.ShowIncludeLacks = showMode == ShowModes.ShowLackMode;
+                        aimsbx.ShowIncludeLacks = showMode == ShowModes.ShowIncludeLacks;
                         aimsbx.MsgContent = msgContent;
                         aimsbx.MsgButtonType = msgButton;
                         aimsbx.Title = title;
@@ -118,7 +118,7 @@ namespace ZensaLix.BusinessCommon.CommonService
                         var win = window as Window;
                         if (win != null && Win32Support.GetActiveWindow() == new WindowInteropHelper(win).Handle)
                         {
-                            if (win.GetType().FullName.Equals("AiTeacher.UIResources.Controls.AiPopupMsgBox+PopInfo"))
+                            if (win.GetType().FullName.Equals("ZensaLix.UIResources.Controls.AiPopupMsgBox+PopInfo"))
                             {
                                 if (len > 1)
                                 {

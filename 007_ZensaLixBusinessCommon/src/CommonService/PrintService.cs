@@ -9,7 +9,7 @@
  * page.
  */
 using ZensaLix.BusinessFramework;
-using ZensaLix.BusinessFramework.ContextService;
+using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models.Enums.General;
 using ZensaLix.Models.JsonModels.Print;
 using ZensaLix.UIResources.Controls;
@@ -414,7 +414,7 @@ namespace ZensaLix.BusinessCommon.CommonService
             {
                 DispatcherUtils.Invoke(() =>
                 {
-                    AiPopupMsgBox.Show("获取打印数据失败", "提示", MessageImage.WarningOK);
+                    AiPopupMsgBox.Show("获取打印数据失败", "提示", MessageImage.Warn);
                 });
             }
             // On a failure status, the message is shown on the UI thread and the method returns
@@ -423,7 +423,7 @@ namespace ZensaLix.BusinessCommon.CommonService
             {
                 DispatcherUtils.Invoke(() =>
                 {
-                    AiPopupMsgBox.Show(printDatas.message, "提示", MessageImage.WarningOK);
+                    AiPopupMsgBox.Show(printDatas.message, "提示", MessageImage.Warn);
                 });
                 return printDatas;
             }
@@ -459,7 +459,7 @@ namespace ZensaLix.BusinessCommon.CommonService
                 printDatas.message = resp.message;
                 DispatcherUtils.Invoke(() =>
                 {
-                    AiPopupMsgBox.Show("获取打印数据失败", "提示", MessageImage.WarningOK);
+                    AiPopupMsgBox.Show("获取打印数据失败", "提示", MessageImage.Warn);
                 });
                 return;
             }
@@ -476,7 +476,7 @@ namespace ZensaLix.BusinessCommon.CommonService
                 Log.Write(Log.LogType.ERROR, ex, "", "");
                 DispatcherUtils.Invoke(() =>
                 {
-                    AiPopupMsgBox.Show("获取打印数据失败", "提示", MessageImage.WarningOK);
+                    AiPopupMsgBox.Show("获取打印数据失败", "提示", MessageImage.Warn);
                 });
             }
 
