@@ -9,7 +9,6 @@
  */
 using ZensaLix.BusinessFramework;
 using static ZensaLix.BusinessFramework.ContextService;
-using ZensaLix.BusinessFramework.Models;
 using ZensaLix.Models;
 using ZensaLix.Utils;
 using Linearstar.Windows.RawInput;
@@ -22,7 +21,6 @@ using System.Windows.Media;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using WinSorting.WPF.Manager;
-using WinSorting.WPF.MarkupExtensions;
 using WinSorting.WPF.Utils;
 using WinSorting.WPF.ViewModels;
 using WinSorting.WPF.Views;
@@ -201,8 +199,8 @@ namespace WinSorting.WPF
             // Read before Login is constructed, because the Login constructor updates the run
             // count.
             var runTimes = BusinessFactory.GetInstance().GetAppConfigService().GetRunTimes();
-            GlobalContext.Precision = (Precision)BusinessFactory.GetInstance().GetAppConfigService().GetPrecision();
-            GlobalContext.RoundType = (RoundType)BusinessFactory.GetInstance().GetAppConfigService().GetRoundType();
+            GlobalContext.Precision = (Models.Precision)BusinessFactory.GetInstance().GetAppConfigService().GetPrecision();
+            GlobalContext.RoundType = (Models.RoundType)BusinessFactory.GetInstance().GetAppConfigService().GetRoundType();
             GlobalContext.ScannerName = BusinessFactory.GetInstance().GetAppConfigService().GetScannerName();
             GlobalContext.EnableAutoSorting = BusinessFactory.GetInstance().GetAppConfigService().GetEnableAutoSorting();
             GlobalContext.EnableSwitchAccount = BusinessFactory.GetInstance().GetAppConfigService().GetEnableSwichAccount();
@@ -217,22 +215,22 @@ namespace WinSorting.WPF
             // accounts from the older login-accounts JSON, if that exists.
             if (string.IsNullOrEmpty(oldOtherSettingsJson))
             {
-                var model = new OtherSettings();
+                var model = new Models.OtherSettings();
                 var oldLoginAccountsJson = BusinessFactory.GetInstance().GetAppConfigService().GetLoginAccountsJson();
                 if (!string.IsNullOrEmpty(oldLoginAccountsJson))
                 {
-                    var accounts = oldLoginAccountsJson.JsonToObject<System.Collections.ObjectModel.ObservableCollection<LoginAccount>>();
+                    var accounts = oldLoginAccountsJson.JsonToObject<System.Collections.ObjectModel.ObservableCollection<Models.LoginAccount>>();
                     model.LoginAccounts = accounts;
                 }
                 GlobalContext.OtherSettings = model;
             }
             else
             {
-                GlobalContext.OtherSettings = oldOtherSettingsJson.JsonToObject<OtherSettings>();
+                GlobalContext.OtherSettings = oldOtherSettingsJson.JsonToObject<Models.OtherSettings>();
             }
             GlobalContext.SortingAndPrintTiming = BusinessFactory.GetInstance().GetAppConfigService().GetSortingAndPrintTiming();
             // Must follow the OtherSettings assignment, since it reads the saved login user type.
-            CommonSettings.Instance.IsSorter = GlobalContext.OtherSettings.LoginUserType == LoginUserType.Sorter;
+            CommonSettings.Instance.IsSorter = GlobalContext.OtherSettings.LoginUserType == Models.LoginUserType.Sorter;
 
             // Both windows are created up front, and the hook handler starts routing keys once
             // WinIndex is set.

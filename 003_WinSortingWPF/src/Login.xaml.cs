@@ -7,10 +7,8 @@
  * and saves the settings. Closing the window ends the whole process.
  */
 using ZensaLix.BusinessFramework;
-using ZensaLix.BusinessFramework.Base;
 using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Models;
-using ZensaLix.Extension;
 using ZensaLix.Models;
 using ZensaLix.Utils;
 using System;
@@ -23,7 +21,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using WinSorting.WPF.Services;
 using WinSorting.WPF.ViewModels;
 using WinSorting.WPF.Views;
 using Image = System.Windows.Controls.Image;

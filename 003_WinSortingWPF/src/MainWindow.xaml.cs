@@ -23,20 +23,14 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
 using ZensaLix.BusinessFramework;
-using ZensaLix.BusinessFramework.Processes;
-using ZensaLix.BusinessFramework.SiteService;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Models.Enums;
 using ZensaLix.Models.LocalModels;
 using ZensaLix.Models.LocalModels.Transfer;
-using ZensaLix.Utils.OrderSocket;
-using ZensaLix.UIEvent;
 using ZensaLix.Utils;
-using WinSorting.WPF.Processes;
 using WinSorting.WPF.Utils;
 using WinSorting.WPF.Views;
 using System.Threading;
-using ZensaLix.Models.Models;
 
 namespace WinSorting.WPF
 {
@@ -174,7 +168,7 @@ namespace WinSorting.WPF
                 var outWeight = AppConfigService.GetShowConvertedWeightAndUnit(weight.ToString());
                 ReportManager.Instance.Send(new BalanceInputArgs()
                 {
-                    Type = BalanceInputArgs.BalanceInputType.ValueChanged,
+                    Type = BalanceInputArgs.BalanceInputType.Com,
                     Weight = outWeight.Item1,
                     OriginalWeight = result,
                     ShowUnit = outWeight.Item2
@@ -232,7 +226,7 @@ namespace WinSorting.WPF
                 var outWeight = AppConfigService.GetShowConvertedWeightAndUnit(weight.ToString());
                 ReportManager.Instance.Send(new BalanceInputArgs()
                 {
-                    Type = BalanceInputArgs.BalanceInputType.ValueChanged,
+                    Type = BalanceInputArgs.BalanceInputType.Com,
                     Weight = outWeight.Item1,
                     OriginalWeight = weightInfo,
                     ShowUnit = outWeight.Item2
@@ -255,7 +249,7 @@ namespace WinSorting.WPF
                 var outWeight = AppConfigService.GetShowConvertedWeightAndUnit(weight.ToString());
                 ReportManager.Instance.Send(new BalanceInputArgs()
                 {
-                    Type = BalanceInputArgs.BalanceInputType.ValueChanged,
+                    Type = BalanceInputArgs.BalanceInputType.Com,
                     Weight = outWeight.Item1,
                     OriginalWeight = weightInfo,
                     ShowUnit = outWeight.Item2
@@ -281,7 +275,7 @@ namespace WinSorting.WPF
                     || customerSorttingView.customerSortingView.Visibility == Visibility.Visible
                         )
                     {
-                        usbBalanceHelper.Input(e.Key, BalanceInputArgs.BalanceInputType.SerialPort);
+                        usbBalanceHelper.Input(e.Key, BalanceInputArgs.BalanceInputType.MockKeyboard);
                     }
                 }
             }
@@ -352,7 +346,7 @@ namespace WinSorting.WPF
                 var outWeight = AppConfigService.GetShowConvertedWeightAndUnit(weight.ToString());
                 ReportManager.Instance.Send(new BalanceInputArgs()
                 {
-                    Type = BalanceInputArgs.BalanceInputType.ValueChanged,
+                    Type = BalanceInputArgs.BalanceInputType.Com,
                     Weight = outWeight.Item1,
                     OriginalWeight = weightInfo,
                     ShowUnit = outWeight.Item2

@@ -28,7 +28,6 @@ using ZensaLix.UIResources.Controls;
 using HandyControl.Controls;
 using ZensaLix.BusinessFramework.Models;
 using ZensaLix.Models;
-using ZensaLix.BusinessFramework.Models.EventBus;
 
 namespace WinSorting.WPF
 {

@@ -1,8 +1,9 @@
 /*
- * Null-safe emptiness checks for collections, and adding many items to one.
+ * Null-safe emptiness checks for collections, adding many items to one, and an observable copy.
  */
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace ZensaLix.Utils
 {
@@ -16,6 +17,11 @@ namespace ZensaLix.Utils
 		public static bool IsNotEmpty(ICollection collection)
 		{
 			return !IsEmpty(collection);
+		}
+
+		public static ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> items)
+		{
+			return new ObservableCollection<T>(items);
 		}
 
 		public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)

@@ -9,7 +9,7 @@ namespace ZensaLix.Utils
 {
 	public static class ObjectUtils
 	{
-		public static T Copy<T>(T source)
+		public static T Copy<T>(this T source)
 		{
 			return source == null ? default(T) : JsonConvertUtils.JsonToObject<T>(JsonConvertUtils.ObjToJson(source));
 		}

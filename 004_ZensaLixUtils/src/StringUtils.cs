@@ -1,6 +1,8 @@
 /*
- * Conversions of setting and input texts to values.
+ * Conversions of setting and input texts to values; text that does not parse gives the default.
  */
+using System.Globalization;
+
 namespace ZensaLix.Utils
 {
 	public static class StringUtils
@@ -11,6 +13,24 @@ namespace ZensaLix.Utils
 		public static bool ToBool(this string value)
 		{
 			bool.TryParse(value, out bool result);
+			return result;
+		}
+
+		/// <summary>
+		/// 转为int，无法解析时为0
+		/// </summary>
+		public static int ToInt(this string value)
+		{
+			int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int result);
+			return result;
+		}
+
+		/// <summary>
+		/// 转为decimal，无法解析时为0
+		/// </summary>
+		public static decimal ToDecimal(this string value)
+		{
+			decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal result);
 			return result;
 		}
 	}

@@ -8,7 +8,6 @@
 using ZensaLix.BusinessFramework;
 using ZensaLix.Models;
 using ZensaLix.Models.JsonModels.Public;
-using ZensaLix.UIResources.Controls.CustomDialog;
 using ZensaLix.Utils;
 using System.Collections.Generic;
 using System.Linq;

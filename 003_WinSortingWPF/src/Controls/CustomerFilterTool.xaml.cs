@@ -18,8 +18,6 @@ using System.Collections.ObjectModel;
 using System;
 using HandyControl.Controls;
 using ZensaLix.UIResources.Controls;
-using ZensaLix.UIResources.Helpers;
-using ZensaLix.Models.JsonModels.Report;
 
 namespace WinSorting.WPF.Controls
 {

@@ -6,7 +6,6 @@
  */
 using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models;
-using ZensaLix.Models.JsonModels.SortBasket;
 using ZensaLix.Utils;
 using System;
 using System.Windows;
@@ -16,9 +15,7 @@ using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.Models.LocalModels.Filter;
 using ZensaLix.BusinessFramework;
 using ZensaLix.Models.JsonModels.Sort;
-using ZensaLix.UIResources.Windows;
 using ZensaLix.UIResources.Controls;
-using ZensaLix.Models.VO.Dispatch;
 
 namespace WinSorting.WPF.Controls
 {

@@ -14,7 +14,6 @@ using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.Models.JsonModels.Sort;
 using ZensaLix.Models.LocalModels.Filter;
 using ZensaLix.UIResources.Controls;
-using ZensaLix.UIResources.Windows;
 using ZensaLix.Utils;
 using System;
 using System.Collections.ObjectModel;

@@ -20,6 +20,7 @@ using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.BaseBusiness;
  
 using WinSorting.WPF.Language;
+using WinSorting.WPF.Utils;
 
 namespace WinSorting.WPF.Manager
 {
@@ -92,7 +93,7 @@ namespace WinSorting.WPF.Manager
             {
                 //发生致命错误                
                 MsgBoxService.ShowMsg(LanguageFactory.LanguageKeys.msg_SystemError);
-                ProcessUtils.ReStart(Application.Current);
+                ApplicationManager.ReStart();
             }
         }
 
@@ -121,12 +122,12 @@ namespace WinSorting.WPF.Manager
 
                 // 发生致命错误
                 MsgBoxService.ShowMsg(LanguageFactory.LanguageKeys.msg_SystemError);
-                ProcessUtils.ReStart(Application.Current);
+                ApplicationManager.ReStart();
             }
             catch (Exception err)
             {
                 MsgBoxService.ShowMsg(LanguageFactory.LanguageKeys.msg_SystemError);
-                ProcessUtils.ReStart(Application.Current);
+                ApplicationManager.ReStart();
             }
 
         }
@@ -180,7 +181,7 @@ namespace WinSorting.WPF.Manager
             catch
             {
                 MsgBoxService.ShowMsg(LanguageFactory.LanguageKeys.msg_SystemError);
-                ProcessUtils.ReStart(Application.Current);
+                ApplicationManager.ReStart();
             
             }
             // Handled is also set on the fallback path, after a restart has been requested.

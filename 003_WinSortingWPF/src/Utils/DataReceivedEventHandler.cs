@@ -2,7 +2,6 @@
  * Handler signature with one DataReceivedEventArgs argument; unlike EventHandler, it passes no
  * sender.
  */
-using ZensaLix.UIResources.Utils;
 using RJCP.IO.Ports;
 using Serilog;
 using System.IO.Ports;

@@ -1,7 +1,6 @@
 /*
  * Handler signature with one RawDataReceivedEventArgs argument, no sender and no return value.
  */
-using ZensaLix.UIResources.Utils;
 using RJCP.IO.Ports;
 using Serilog;
 using System.IO.Ports;

@@ -68,7 +68,7 @@ namespace WinSorting.WPF.Utils
                 {
                     ReportManager.Instance.Send(new BalanceInputArgs
                     {
-                        Type = BalanceInputArgs.BalanceInputType.SerialPort,
+                        Type = BalanceInputArgs.BalanceInputType.Com,
                         Weight = weight.ToString(),
                         OriginalWeight = weight.ToString()
                     });

@@ -2,7 +2,6 @@
  * Serial data-bit sizes; each member's integer value is its bit count, so a cast gives the number
  * directly.
  */
-using ZensaLix.UIResources.Utils;
 using RJCP.IO.Ports;
 using Serilog;
 using System.IO.Ports;

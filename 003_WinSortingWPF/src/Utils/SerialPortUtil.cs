@@ -5,7 +5,9 @@
  * exchange locks the port object, so the polling thread and calls from the UI never interleave
  * their writes and reads. The calibration and Save_ methods write decimal digits as ASCII into
  * fixed command arrays and send them without waiting for a reply. The two event-argument classes
- * carry received text or bytes together with the sending object.
+ * carry received text or bytes together with the sending object. SerialPortUtil is one scale port
+ * over RJCP's SerialPortStream: every chunk it receives is raised as bytes on RawDataReceived and
+ * as ASCII text on DataReceived.
  */
 using System;
 using System.Linq;
@@ -13,6 +15,7 @@ using System.Text;
 using System.IO.Ports;
 using System.Threading;
 using System.Windows;
+using RJCP.IO.Ports;
 
 namespace WinSorting.WPF.Utils
 {
@@ -469,6 +472,60 @@ namespace WinSorting.WPF.Utils
             cmd_set_maxweight[5] = (byte)(count + 48);
             raw_value -= count;
             ExecWithEmpty(cmd_set_maxweight);
+        }
+    }
+
+    public class SerialPortUtil
+    {
+        private readonly SerialPortStream _port;
+
+        public event DataReceivedEventHandler DataReceived;
+        public event RawDataReceivedEventHandler RawDataReceived;
+
+        public SerialPortUtil(string portName, SerialPortBaudRates baudRate, Parity parity, SerialPortDatabits dataBits, StopBits stopBits)
+        {
+            _port = new SerialPortStream(portName, (int)baudRate, (int)dataBits, parity, stopBits);
+            _port.DataReceived += (s, e) => OnDataReceived();
+        }
+
+        public bool IsOpen => _port.IsOpen;
+
+        public string PortName => _port.PortName;
+
+        public static string[] GetPortNames()
+        {
+            return SerialPortStream.GetPortNames();
+        }
+
+        public void OpenPort()
+        {
+            _port.Open();
+        }
+
+        public void ClosePort()
+        {
+            if (_port.IsOpen)
+                _port.Close();
+        }
+
+        public void WriteData(byte[] data)
+        {
+            if (_port.IsOpen)
+                _port.Write(data, 0, data.Length);
+        }
+
+        /// <summary>
+        /// 读出缓冲区中的全部字节，依次交给RawDataReceived和DataReceived
+        /// </summary>
+        internal void OnDataReceived()
+        {
+            var buffer = new byte[_port.BytesToRead];
+            int read = buffer.Length == 0 ? 0 : _port.Read(buffer, 0, buffer.Length);
+            if (read == 0)
+                return;
+            var data = buffer.Take(read).ToArray();
+            RawDataReceived?.Invoke(new RawDataReceivedEventArgs(this, data));
+            DataReceived?.Invoke(new DataReceivedEventArgs(this, Encoding.ASCII.GetString(data)));
         }
     }
 }

@@ -4,7 +4,6 @@
  */
 using ZensaLix.AiMVVM.Model;
 using ZensaLix.AiMVVM.ViewModel;
-using ZensaLix.BusinessCommon.BaseBusiness;
 using ZensaLix.BusinessCommon.CommonService;
 using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Services;

@@ -8,13 +8,11 @@ using System.Collections.ObjectModel;
 using ZensaLix.AiMVVM.Model;
 using ZensaLix.AiMVVM.ViewModel;
 using ZensaLix.UIResources.Enums;
-using ZensaLix.UIResources.Windows;
 using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.Utils;
 using ZensaLix.Models.JsonModels.Sort;
 using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.BusinessFramework;
-using ZensaLix.Models.JsonModels.Order;
 using System.Windows.Media.Animation;
 
 namespace WinSorting.WPF.ViewModels

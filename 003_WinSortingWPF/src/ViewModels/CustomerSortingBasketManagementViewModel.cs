@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using ZensaLix.AiMVVM.ViewModel;
 using ZensaLix.UIResources.Enums;
-using ZensaLix.UIResources.Windows;
 using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.Utils;
 using ZensaLix.Models.JsonModels.Sort;

@@ -13,20 +13,17 @@ using ZensaLix.AiMVVM.Command;
 using ZensaLix.AiMVVM.Model;
 using ZensaLix.AiMVVM.ViewModel;
 using ZensaLix.BusinessCommon.CommonService;
-using ZensaLix.BusinessCommon.UserControls.WndKeyBoardControl;
 using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.BaseBusiness;
 using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Models;
 using ZensaLix.Models.Enums.General;
-using ZensaLix.Models.HttpCommon;
 using ZensaLix.Models.JsonModels;
 using ZensaLix.Models.JsonModels.Commodity;
 using ZensaLix.Models.JsonModels.Print;
 using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.Models.JsonModels.Sort;
-using ZensaLix.Models.JsonModels.User;
 using ZensaLix.Models.LocalModels.Sorting;
 using ZensaLix.Models.LocalModels.Transfer;
 using ZensaLix.UIResources.Enums;
@@ -488,7 +485,7 @@ namespace WinSorting.WPF.ViewModels
 		{
 			// Returns false with no message when no item is selected or the selected item is
 			// already finished.
-			var commodity = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.UnFinished);
+			var commodity = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.Unsort);
 
 			if (commodity == null)
 				return false;
@@ -559,7 +556,7 @@ namespace WinSorting.WPF.ViewModels
 
 				// Tells listeners that a scale weighing finished in customer mode, carrying the
 				// two-decimal weight and the item id.
-				ReportManager.Instance.Send(new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.FromScale, CommoditySortingCompletedArgs.SortingMode.Customer)
+				ReportManager.Instance.Send(new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.List, CommoditySortingCompletedArgs.SortingMode.Customer)
 				{
 					Weight = curWeight.ToString("F2"),
 					order_commodity_id = commodity.order_commodity_id,
@@ -613,7 +610,7 @@ namespace WinSorting.WPF.ViewModels
 		/// </summary>
 		public CommodityDetail GetNextUnSortingCommodity()
 		{
-			CommodityDetail commodity = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.UnFinished);
+			CommodityDetail commodity = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.Unsort);
 
 			if (commodity == null)
 				return null;
@@ -691,7 +688,7 @@ namespace WinSorting.WPF.ViewModels
 				};
 
 				bool success = BusinessFactory.GetInstance().GetJsonDataService<CreateBasketNumReq, CreateBasketNumResp>()
-				.GetJsonData(reqCount, out CreateBasketNumResp basketResp, out string resMessage,reqContentType:"application/x-www-form-urlencoded");
+				.GetJsonData(reqCount, out CreateBasketNumResp basketResp, out string resMessage,contentType: "application/x-www-form-urlencoded");
 
 				if (success && basketResp != null)
 				{
@@ -809,7 +806,7 @@ namespace WinSorting.WPF.ViewModels
 			};
 
 			if (!BusinessFactory.GetInstance().GetJsonDataService<CheckOneTouchPrintReq, CheckOneTouchPrintResp>()
-				.GetJsonData(req, out CheckOneTouchPrintResp resp, out string resMessage, reqContentType: "application/x-www-form-urlencoded"))
+				.GetJsonData(req, out CheckOneTouchPrintResp resp, out string resMessage, contentType: "application/x-www-form-urlencoded"))
 			{
 				DispatcherUtils.Invoke(() =>
 				{

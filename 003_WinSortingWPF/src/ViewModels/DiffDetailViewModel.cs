@@ -153,7 +153,7 @@ namespace WinSorting.WPF.ViewModels
                     _getDiffCommodityListReq.page = "1";
                     _getDiffCommodityListReq.pageSize = "200";
                     _getDiffCommodityListReq.delivery_date = LoginViewModel.staticInstance.delivery_date;
-                    _getDiffCommodityListReq.SortingStatusFilter = ZensaLix.Models.Enums.General.BooleanFilterEnum.None;
+                    _getDiffCommodityListReq.SortingStatusFilter = ZensaLix.Models.Enums.General.BooleanFilterEnum.All;
                 }
                 _getDiffCommodityListReq.diff_type = DiffType;
                 _getDiffCommodityListReq.sort_threshold_status = SortThresholdStatus;
@@ -297,7 +297,7 @@ namespace WinSorting.WPF.ViewModels
         public bool SaveCurrentCommodityWeight(string weight)
         {
             var selectCommodity = this.CommodityList.FirstOrDefault(t =>
-                t.IsSelected && t.SortingStatus == SortStatus.UnSorting);
+                t.IsSelected && t.SortingStatus == SortStatus.Unsort);
 
             if (selectCommodity == null)
             {
@@ -351,7 +351,7 @@ namespace WinSorting.WPF.ViewModels
                 CalcSumData();
                 PrintService.Print(commodity.order_commodity_id);
                 ReportManager.Instance.Send(new CommoditySortingCompletedArgs(
-                        CommoditySortingCompletedArgs.SortingSource.AutoByPressSortButton,
+                        CommoditySortingCompletedArgs.SortingSource.List,
                         CommoditySortingCompletedArgs.SortingMode.Diff)
                 { Weight = num.ToString("F2"), order_commodity_id = commodity.order_commodity_id });
 
@@ -410,7 +410,7 @@ namespace WinSorting.WPF.ViewModels
         /// </summary>
         public CommodityDetail GetNextUnSortingCommodity()
         {
-            var curCommodity = this.CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.UnSorting);
+            var curCommodity = this.CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.Unsort);
             if (curCommodity == null)
             {
                 return null;

@@ -6,6 +6,7 @@
  * notifying the view. Saving runs SaveCurrentCommodityWeight, then SaveCommodityWeight, then
  * SortingSubmit, each deducting basket weight taken from ContextService.GlobalContext.
  */
+using WinSorting.WPF.Utils;
 using System;
 using System.Linq;
 using System.Collections.ObjectModel;
@@ -113,7 +114,7 @@ namespace WinSorting.WPF.ViewModels
                     _getStockCommodityListReq.page = "1";
                     _getStockCommodityListReq.pageSize = "200";
                     _getStockCommodityListReq.delivery_date = LoginViewModel.staticInstance.delivery_date;
-                    _getStockCommodityListReq.SortingStatusFilter = ZensaLix.Models.Enums.General.BooleanFilterEnum.None;
+                    _getStockCommodityListReq.SortingStatusFilter = ZensaLix.Models.Enums.General.BooleanFilterEnum.All;
                 }
                 return _getStockCommodityListReq;
             }
@@ -252,7 +253,7 @@ namespace WinSorting.WPF.ViewModels
         public bool SaveCurrentCommodityWeight(string weight)
         {
             var selectCommodity = this.CommodityList.FirstOrDefault(t =>
-                t.IsSelected && t.SortingStatus == SortStatus.UnSorting);
+                t.IsSelected && t.SortingStatus == SortStatus.Unsort);
 
             if (selectCommodity == null)
             {
@@ -302,7 +303,7 @@ namespace WinSorting.WPF.ViewModels
                 CalcSumData();
                 PrintService.Print(commodity.order_commodity_id);
                 ReportManager.Instance.Send(
-                    new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.AutoByPressSortButton,
+                    new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.List,
                         CommoditySortingCompletedArgs.SortingMode.Lack)
                     { Weight = num.ToString("F2"), order_commodity_id = commodity.order_commodity_id });
 
@@ -360,7 +361,7 @@ namespace WinSorting.WPF.ViewModels
         /// </summary>
         public CommodityDetail GetNextUnSortingCommodity()
         {
-            var curCommodity = this.CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.UnSorting);
+            var curCommodity = this.CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.Unsort);
             if (curCommodity == null)
             {
                 return null;

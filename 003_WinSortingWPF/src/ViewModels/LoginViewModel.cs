@@ -18,7 +18,6 @@ using System.Threading.Tasks;
 using ZensaLix.BusinessFramework;
 using System.ComponentModel;
 using ZensaLix.Models.Interfaces.BusinessFramework;
-using ZensaLix.BusinessFramework.Models;
 using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.UIResources.Enums;
 using System.Collections.ObjectModel;
@@ -158,9 +157,9 @@ namespace WinSorting.WPF.ViewModels
 
         ICommand _loginCommand;
 
-        ObservableCollection<LoginAccount> loginAccounts;
+        ObservableCollection<Models.LoginAccount> loginAccounts;
 
-        public ObservableCollection<LoginAccount> LoginAccounts
+        public ObservableCollection<Models.LoginAccount> LoginAccounts
         {
             get
             {
@@ -310,6 +309,10 @@ namespace WinSorting.WPF.ViewModels
                     // in place before the config task starts and the version report is sent.
                     GlobalContext.CurrentLoginUser = resp;
                     ContextService.GetMqttConfig();
+                    // The order-line updates of this gateway arrive over MQTT once connected.
+                    MqttHelper.update_code = resp.data.update_code;
+                    if (CommonSettings.Instance.MqttConfig != null)
+                        MqttHelper.startMqtt();
                     #region 保存真正的网关地址
                     LocalConfigService.SaveRealAddress(resp.data.update_code);
 

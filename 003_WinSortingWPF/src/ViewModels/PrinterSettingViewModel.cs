@@ -268,11 +268,11 @@ namespace WinSorting.WPF.ViewModels
                 .GetRoundType();
             // Each flag is true only when the stored value equals that enum member; a stored value
             // that matches none of the three leaves all three false.
-            WeightModeSetting.Precision1 = ContextService.GlobalContext.Precision == Precision.Integer;
-            WeightModeSetting.Precision2 = ContextService.GlobalContext.Precision == Precision.OneDecimal;
-            WeightModeSetting.Precision3 = ContextService.GlobalContext.Precision == Precision.Decimal;
-            WeightModeSetting.RoundType1 = ContextService.GlobalContext.RoundType == RoundType.Alg1;
-            WeightModeSetting.RoundType2 = ContextService.GlobalContext.RoundType == RoundType.Alg2;
+            WeightModeSetting.Precision1 = ContextService.GlobalContext.Precision == Precision.One;
+            WeightModeSetting.Precision2 = ContextService.GlobalContext.Precision == Precision.Two;
+            WeightModeSetting.Precision3 = ContextService.GlobalContext.Precision == Precision.None;
+            WeightModeSetting.RoundType1 = ContextService.GlobalContext.RoundType == RoundType.NegativeInfinity;
+            WeightModeSetting.RoundType2 = ContextService.GlobalContext.RoundType == RoundType.AwayFromZero;
             //条码枪型号
             ContextService.GlobalContext.ScannerName = BusinessFactory.GetInstance().GetAppConfigService()
                 .GetScannerName();

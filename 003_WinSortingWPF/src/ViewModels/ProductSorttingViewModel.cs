@@ -10,7 +10,6 @@
  */
 using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.UIResources.Enums;
-using ZensaLix.AiMVVM.Commands;
 using ZensaLix.AiMVVM.ViewModel;
 using ZensaLix.BusinessFramework;
 using ZensaLix.Models.Enums.General;
@@ -248,7 +247,7 @@ namespace WinSorting.WPF.ViewModels
                     _userCommodityListReq.pageSize = "9999";
                     _userCommodityListReq.delivery_date = LoginViewModel.staticInstance.delivery_date;
                     //force change Datefilter to full day
-                    _userCommodityListReq.DeliveryDateSelectedMode = DeliveryDateSelectedMode.FullDay;
+                    _userCommodityListReq.DeliveryDateSelectedMode = DeliveryDateSelectedMode.Custom;
                     //默认显示全部未整理和已整理
                     _userCommodityListReq.SortingStatusFilter = BooleanFilterEnum.All;
                     _userCommodityListReq.StandardStatusFilter = BooleanFilterEnum.All;
@@ -687,7 +686,7 @@ namespace WinSorting.WPF.ViewModels
             }
             // The server's message is shown with OK and Cancel, and the sort runs with print type
             // 3 only after OK.
-            if (MsgBoxService.ShowMsg(resp.message, button: MsgButton.OkCancel) != MsgResult.OK)
+            if (MsgBoxService.ShowMsg(resp.message, msgButton: MsgButton.OkCancel) != MsgResult.OK)
             {
                 return;
             }
@@ -779,7 +778,7 @@ namespace WinSorting.WPF.ViewModels
                     }
                 }
                 // Prints the joined ids using the PrintSortBy order.
-                PrintService.Print(orderCommodityIds, false, sortWay: PrintSortBy);
+                PrintService.Print(orderCommodityIds, false, orderField: PrintSortBy);
             }));
         }
         /// <summary>

@@ -35,7 +35,6 @@ using System.Linq;
 using System.Windows;
 using WinSorting.WPF.Utils;
 using CommodityInfo = ZensaLix.Models.JsonModels.Commodity.CommodityInfo;
-using GlobalCtx = ZensaLix.BusinessFramework.ContextService.GlobalContext;
 
 namespace WinSorting.WPF.ViewModels
 {
@@ -46,6 +45,8 @@ namespace WinSorting.WPF.ViewModels
     /// </summary>
     public class SortingDetailViewModel : ViewModelBase, ISorttingOperate
     {
+        private static ZensaLix.BusinessFramework.Models.GlobalContext GlobalCtx => ContextService.GlobalContext;
+
         /// <summary>
         /// 多订单合并冲时，不打印
         /// </summary>
@@ -200,7 +201,7 @@ namespace WinSorting.WPF.ViewModels
             {
                 // Marks the runner's own copy as sorted with the YES code, so it is not offered
                 // for sorting again.
-                e.sort_status = ((int)GeneralYesNo.YES).ToString("d");
+                e.sort_status = ((int)GeneralYesNo.Yes).ToString("d");
             }
         }
 
@@ -1313,7 +1314,7 @@ namespace WinSorting.WPF.ViewModels
         {
             // Only a selected row that has not yet been sorted can take the current weight;
             // otherwise nothing is saved and the method returns false.
-            var selectedCommodity = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.None);
+            var selectedCommodity = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.Unsort);
             if (selectedCommodity == null)
             {
                 return false;
@@ -1365,7 +1366,7 @@ namespace WinSorting.WPF.ViewModels
                 // A resubmit of a row not marked NOT first requires isCanReset and then calls the
                 // reset service. If the reset fails, only its message is shown and the submit
                 // below still runs.
-                if (resubmit && commodity.sort_status != ((int)GeneralYesNo.NOT).ToString("d"))
+                if (resubmit && commodity.sort_status != ((int)GeneralYesNo.No).ToString("d"))
                 {
                     if (!commodity.isCanReset)
                     {
@@ -1399,11 +1400,11 @@ namespace WinSorting.WPF.ViewModels
                     // is marked sorted, made resettable, the totals are recomputed, its label is
                     // printed and a completion report is sent with the weight to two decimals.
                     commodity.actual_amount = amount.ToString();
-                    commodity.sort_status = ((int)GeneralYesNo.YES).ToString("d");
+                    commodity.sort_status = ((int)GeneralYesNo.Yes).ToString("d");
                     commodity.isCanReset = true;
                     CalcSumData();
                     CommonService.PrintService.Print(commodity.order_commodity_id);
-                    ReportManager.Instance.Send(new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.Client, CommoditySortingCompletedArgs.SortingMode.Order) { Weight = amount.ToString("F2"), order_commodity_id = commodity.order_commodity_id });
+                    ReportManager.Instance.Send(new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.List, CommoditySortingCompletedArgs.SortingMode.Commodity) { Weight = amount.ToString("F2"), order_commodity_id = commodity.order_commodity_id });
 
                     // Refreshes the sorted counts in the product column in the background.
                     GetCommodityGroupListAsyn();
@@ -1634,7 +1635,7 @@ namespace WinSorting.WPF.ViewModels
             {
                 return false;
             }
-            if (commodity.sort_status == ((int)GeneralYesNo.YES).ToString("d"))
+            if (commodity.sort_status == ((int)GeneralYesNo.Yes).ToString("d"))
             {
                 return false;
             }
@@ -1667,9 +1668,9 @@ namespace WinSorting.WPF.ViewModels
                 decimal oa = item.unit_convert == "Y" ? decimal.Parse(item.order_amount) * decimal.Parse(item.unit_num) : decimal.Parse(item.order_amount);
 
                 //实际已分拣量
-                decimal aa = item.sort_status == ((int)GeneralYesNo.YES).ToString("d") ? decimal.Parse(item.actual_amount) : 0;
+                decimal aa = item.sort_status == ((int)GeneralYesNo.Yes).ToString("d") ? decimal.Parse(item.actual_amount) : 0;
                 //未分拣合计  本次原计划分拣量
-                decimal ua = item.sort_status == ((int)GeneralYesNo.YES).ToString("d") ? decimal.Zero : oa;
+                decimal ua = item.sort_status == ((int)GeneralYesNo.Yes).ToString("d") ? decimal.Zero : oa;
                 // A sorted row adds its actual amount to the sorted total and nothing to the
                 // unsorted total; an unsorted row adds its full order amount to the unsorted
                 // total.
@@ -1697,7 +1698,7 @@ namespace WinSorting.WPF.ViewModels
         {
             // Starts from the selected unsorted row. If the selected row is already sorted or none
             // is selected, it returns null.
-            var selectedCommodity = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.None);
+            var selectedCommodity = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.Unsort);
             if (selectedCommodity == null)
             {
                 return null;
@@ -1707,7 +1708,7 @@ namespace WinSorting.WPF.ViewModels
             // unsorted] it returns C; when A is the last row, it returns null.
             for (int i = CommodityList.IndexOf(selectedCommodity) + 1; i < CommodityList.Count; i++)
             {
-                if (CommodityList[i].sort_status == ((int)GeneralYesNo.NOT).ToString("d"))
+                if (CommodityList[i].sort_status == ((int)GeneralYesNo.No).ToString("d"))
                 {
                     return CommodityList[i];
                 }
@@ -1751,7 +1752,7 @@ namespace WinSorting.WPF.ViewModels
         {
             // Applies the same selected-and-unsorted rule as SaveCurrentCommodityWeight, so a
             // selected but sorted row yields null.
-            var commodityDetail = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.None);
+            var commodityDetail = CommodityList.FirstOrDefault(t => t.IsSelected && t.SortingStatus == SortStatus.Unsort);
             if (commodityDetail == null)
             {
                 return null;

@@ -17,22 +17,12 @@ using ZensaLix.BusinessFramework;
 using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Models;
-using ZensaLix.Models.Abstract;
-using ZensaLix.Models.CPlusPlus.Client;
 using ZensaLix.Models.Enums.General;
-using ZensaLix.Models.Enums.GoodsCommodity;
-using ZensaLix.Models.Enums.Sort;
 using ZensaLix.Models.Interfaces.BusinessFramework;
-using ZensaLix.Models.JsonModels.AppConfig;
 using ZensaLix.Models.JsonModels.Commodity;
-using ZensaLix.Models.JsonModels.Home;
-using ZensaLix.Models.JsonModels.Login;
-using ZensaLix.Models.JsonModels.Order;
 using ZensaLix.Models.JsonModels.Print;
-using ZensaLix.Models.JsonModels.Provider;
 using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.Models.JsonModels.Sort;
-using ZensaLix.Models.JsonModels.Weight;
 using ZensaLix.Models.LocalModels;
 using ZensaLix.Models.LocalModels.BusinessFramework;
 using ZensaLix.Models.LocalModels.Sorting;
@@ -872,7 +862,7 @@ namespace WinSorting.WPF.ViewModels
                     produce_date = string.Join("、", ContextService.GlobalContext.SelectedMfgDateOptions)
                 };
 
-                if (!BusinessFactory.GetInstance().GetJsonDataService<SubmitDateReq, SubmitDateResp>().GetJsonData(submitDateReq, out SubmitDateResp submitDateResp, out string msg, isForm: true))
+                if (!BusinessFactory.GetInstance().GetJsonDataService<SubmitDateReq, SubmitDateResp>().GetJsonData(submitDateReq, out SubmitDateResp submitDateResp, out string msg, contentType: "application/x-www-form-urlencoded"))
                 {
                     MsgBoxService.ShowMsg(msg, "提示");
                     return false;
@@ -1284,7 +1274,7 @@ namespace WinSorting.WPF.ViewModels
                     return;
                 }
                 ViewVisible = Visibility.Collapsed;
-                ReportManager.Instance.Send(new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.ByCommodity, sortingMode)
+                ReportManager.Instance.Send(new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.Window, sortingMode)
                 {
                     Weight = "0",
                     order_commodity_id = Commodity.order_commodity_id
@@ -1362,7 +1352,7 @@ namespace WinSorting.WPF.ViewModels
                     if (!IsRecordWeight)
                     {
                         ViewVisible = Visibility.Collapsed;
-                        ReportManager.Instance.Send(new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.ByCommodity, sortingMode)
+                        ReportManager.Instance.Send(new CommoditySortingCompletedArgs(CommoditySortingCompletedArgs.SortingSource.Window, sortingMode)
                         {
                             Weight = amount.ToString("G"),
                             order_commodity_id = Commodity.order_commodity_id
@@ -1561,7 +1551,7 @@ namespace WinSorting.WPF.ViewModels
                     is_part = isPartLack == true ? 1 : 0,
                     order_commodity_id = Commodity.order_commodity_id
                 };
-                if (!BusinessFactory.GetInstance().GetJsonDataService<RemarkStockOutReq, RemarkStockOutResp>().GetJsonData(req, out RemarkStockOutResp resp, out string msg, isForm: true))
+                if (!BusinessFactory.GetInstance().GetJsonDataService<RemarkStockOutReq, RemarkStockOutResp>().GetJsonData(req, out RemarkStockOutResp resp, out string msg, contentType: "application/x-www-form-urlencoded"))
                 {
                     DispatcherUtils.Invoke(() =>
                     {

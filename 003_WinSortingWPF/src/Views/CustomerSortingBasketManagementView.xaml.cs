@@ -76,7 +76,7 @@ namespace WinSorting.WPF.Views
             var vm = DataContext as CustomerSortingBasketManagementViewModel;
             // Only Cancel stops the delete; any other result proceeds, and the dialog hides once
             // the view model calls back.
-            var ret = ZensaLix.UIResources.Services.MsgBoxService.ShowMsg("确定删除此框？删除后框中的商品会自动进入到未分配框商品列表中", ZensaLix.UIResources.Enums.MsgButton.OkCancel,"提示");
+            var ret = CommonService.MsgBoxService.ShowMsg("确定删除此框？删除后框中的商品会自动进入到未分配框商品列表中", ZensaLix.UIResources.Enums.MsgButton.OkCancel,"提示");
             if(ret == ZensaLix.UIResources.Enums.MsgResult.Cancel)
             {
                 return;
@@ -167,7 +167,7 @@ namespace WinSorting.WPF.Views
                 }
                 else
                 {
-                    ZensaLix.UIResources.Services.MsgBoxService.ShowMsg("没有多余的框子，请先增加框子","提示");
+                    CommonService.MsgBoxService.ShowMsg("没有多余的框子，请先增加框子","提示");
                 }
             });
         }
@@ -182,7 +182,7 @@ namespace WinSorting.WPF.Views
             {
                 var commodity = button.Tag as BasketCommodity;
                 // Removes the line by its order_commodity_id, with no confirmation prompt.
-                vm.RemoveUserBasket(commodity.order_commodity_id);
+                vm.RemoveUserBasket(commodity.order_commodity_id, null);
             }
         }
 

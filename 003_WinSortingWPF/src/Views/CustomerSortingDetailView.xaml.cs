@@ -8,31 +8,24 @@
  * moves the selection to the next unsorted commodity. Shared state lives in the view model, in the
  * global basket list in ContextService, and in the markToolIsVisible flag.
  */
+using ZensaLix.UIResources.UIHelper;
 using ZensaLix.BusinessCommon.CommonService;
 using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.BaseBusiness;
-using ZensaLix.BusinessFramework.BusinessLogic.Commodity;
-using ZensaLix.BusinessFramework.BusinessLogic.Settings;
-using ZensaLix.BusinessFramework.BusinessLogic.Sort;
 using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models;
 using ZensaLix.Models.Enums.General;
-using ZensaLix.Models.Enums.Pos;
 using ZensaLix.Models.JsonModels.Commodity;
-using ZensaLix.Models.JsonModels.Order;
 using ZensaLix.Models.JsonModels.Print;
 using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.Models.JsonModels.Sort;
 using ZensaLix.Models.JsonModels.System;
 using ZensaLix.Models.LocalModels.BusinessFramework;
 using ZensaLix.Models.LocalModels.Sorting;
-using ZensaLix.Models.LocalModels.System;
 using ZensaLix.Models.LocalModels.Transfer;
-using ZensaLix.Models.Statics;
 using ZensaLix.UIResources.Controls;
 using ZensaLix.UIResources.Enums;
 using ZensaLix.Utils;
-using Logger;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -45,9 +38,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using WinSorting.WPF.Controls;
-using WinSorting.WPF.Helper;
-using WinSorting.WPF.Models;
-using WinSorting.WPF.Service;
 using WinSorting.WPF.Utils;
 using WinSorting.WPF.ViewModels;
 
@@ -180,7 +170,7 @@ namespace WinSorting.WPF.Views
             var settingInfo = BusinessFactory.GetInstance().GetAppConfigService().GetWeightModeSettingInfo();
             switch (info.Type)
             {
-                case BalanceInputArgs.BalanceInputType.Free: // 自由秤
+                case BalanceInputArgs.BalanceInputType.MockKeyboard: // 自由秤
                     // While the mark tool is open, a free-scale weight is dropped instead of being
                     // saved against the current commodity.
                     if (markToolIsVisible) return;
@@ -190,7 +180,7 @@ namespace WinSorting.WPF.Views
                     // click is needed on a free scale.
                     vm1.SaveCurrentCommodityWeight(info.Weight);
                     break;
-                case BalanceInputArgs.BalanceInputType.OnePlusOne: //1+1秤
+                case BalanceInputArgs.BalanceInputType.Com: //1+1秤
                     // The 1+1 scale only updates the displayed weight and ComWeight here. The
                     // value is saved later when a commodity tile is clicked (see
                     // gridCommodityInfo_MouseLeftButtonUp).
@@ -213,7 +203,7 @@ namespace WinSorting.WPF.Views
         {
             // Only single-commodity completions move the selection; completions in any other mode
             // leave it where it is.
-            if (info.Mode != CommoditySortingCompletedArgs.SortingMode.single)
+            if (info.Mode != CommoditySortingCompletedArgs.SortingMode.Customer)
             {
                 return;
             }
@@ -337,7 +327,7 @@ namespace WinSorting.WPF.Views
             commodity.IsSelected = true;
             var service = this.DataContext as ISorttingOperate;
             if (service == null) return;
-            var markVM = new SortingMarkViewModel(commodity, service, CommoditySortingCompletedArgs.SortingMode.single);
+            var markVM = new SortingMarkViewModel(commodity, service, CommoditySortingCompletedArgs.SortingMode.Customer);
             if (this.DataContext != null)
             {
                 var vm = this.DataContext as CustomerSortingDetailViewModel;
@@ -796,7 +786,7 @@ namespace WinSorting.WPF.Views
                         return;
                     }
                     if (MsgBoxService.ShowMsg($"总共有 {ids.Count} 个标签需要打印，是否确定打印？",
-                        MsgButton.OkCancel, "提示", ShowModes.Simple) == MsgResult.Ok)
+                        MsgButton.OkCancel, "提示", ShowModes.Simple) == MsgResult.OK)
                     {
                         // Example: ids a, b and c first show the confirmation with 3, then print
                         // "a,b,c" in the current SortBy order.

@@ -7,6 +7,7 @@
  * button opens the detail view on a new detail view model that shares the customer list. Clicking
  * the basket area loads that customer's deposit baskets and shows them in an overlay control.
  */
+using ZensaLix.UIResources.UIHelper;
 using ZensaLix.Models.JsonModels.Sort;
 using ZensaLix.Utils;
 using System;

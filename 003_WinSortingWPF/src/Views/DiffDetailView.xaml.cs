@@ -6,6 +6,7 @@
  * buttons. Overlays (mark tool, basket chooser, table unit chooser) are built on demand and placed
  * into host grids that are cleared first, so each host shows one overlay at a time.
  */
+using ZensaLix.UIResources.UIHelper;
 using ZensaLix.BusinessFramework;
 using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models.Enums.General;
@@ -96,7 +97,7 @@ namespace WinSorting.WPF.Views
                     customerSortingVM.ComWeightTitle = "None";
                     updateSelectedBasket();
                     // Unchecks every line filter option so each visit starts unfiltered.
-                    VisualTreeUtils.GetChildObjects<OptionalRadioButton>(ctrlFilter.lbLines, null).ForEach(p => p.IsChecked = false);
+                    VisualHelper.GetChildObjects<OptionalRadioButton>(ctrlFilter.lbLines, null).ForEach(p => p.IsChecked = false);
                 }
             }
         }
@@ -112,7 +113,7 @@ namespace WinSorting.WPF.Views
             var weightModeInfo = BusinessFactory.GetInstance().GetAppConfigService().GetWeightModeSettingInfo();
             switch (info.Type)
             {
-                case BalanceInputArgs.BalanceInputType.Weight:
+                case BalanceInputArgs.BalanceInputType.MockKeyboard:
                     // Weights arriving while a mark tool is open are left to that tool and not
                     // saved against the current item.
                     if (!markToolIsVisible)
@@ -125,7 +126,7 @@ namespace WinSorting.WPF.Views
                     break;
                 // ShutDown reports carry a weight and unit that are only displayed and kept in
                 // ComWeight, which a later tap on an item saves.
-                case BalanceInputArgs.BalanceInputType.ShutDown:
+                case BalanceInputArgs.BalanceInputType.Com:
                     //处于关机状态预先显示
                     if (!markToolIsVisible && weightModeInfo.IsMode1)
                     {
@@ -144,13 +145,13 @@ namespace WinSorting.WPF.Views
             }
         }
         /// <summary>
-        /// Only reports with the 自动 mode move the selection; any other mode leaves the list where
+        /// Only reports with the Diff mode move the selection; any other mode leaves the list where
         /// it is.
         /// </summary>
         private void handelCommoditySortingCompleted(CommoditySortingCompletedArgs info)
         {
             //非自动模式不处理
-            if (info.Mode != CommoditySortingCompletedArgs.SortingMode.自动)
+            if (info.Mode != CommoditySortingCompletedArgs.SortingMode.Diff)
             {
                 return;
             }
@@ -198,7 +199,7 @@ namespace WinSorting.WPF.Views
             commodity.IsSelected = true;
             if (this.DataContext is ISorttingOperate sortingContext)
             {
-                var model = new SortingMarkViewModel(commodity, sortingContext, CommoditySortingCompletedArgs.SortingMode.自动);
+                var model = new SortingMarkViewModel(commodity, sortingContext, CommoditySortingCompletedArgs.SortingMode.Diff);
                 model.CommodityList = sortingContext.CommodityList;
                 SortingMarkTool sortingMarkTool = new SortingMarkTool();
                 sortingMarkTool.DataContext = model;
@@ -243,9 +244,9 @@ namespace WinSorting.WPF.Views
                     {
                         if (grid.Tag is CommodityDetail commodity)
                         {
-                            // Items whose sort_status already equals GeneralYesNo.是, formatted as
+                            // Items whose sort_status already equals GeneralYesNo.Yes, formatted as
                             // a number string, are skipped so their weight is not overwritten.
-                            if (commodity.sort_status == ((int)GeneralYesNo.是).ToString("d"))
+                            if (commodity.sort_status == ((int)GeneralYesNo.Yes).ToString("d"))
                             {
                                 return;
                             }

@@ -144,8 +144,8 @@ namespace WinSorting.WPF.Views
 
             // The first true flag wins: Precision1 gives OneInt, otherwise Precision2 gives
             // TwoDecimalPlace, and with neither set the result is ThreeDecimalPlace.
-            ContextService.GlobalContext.Precision = this._vm.WeightModeSetting.Precision1 ? Precision.OneInt : this._vm.WeightModeSetting.Precision2 ? Precision.TwoDecimalPlace : Precision.ThreeDecimalPlace;
-            ContextService.GlobalContext.RoundType = this._vm.WeightModeSetting.RoundType1 ? RoundType.Standard : RoundType.Full;
+            ContextService.GlobalContext.Precision = this._vm.WeightModeSetting.Precision1 ? Precision.One : this._vm.WeightModeSetting.Precision2 ? Precision.Two : Precision.None;
+            ContextService.GlobalContext.RoundType = this._vm.WeightModeSetting.RoundType1 ? RoundType.NegativeInfinity : RoundType.AwayFromZero;
 
 
             BusinessFactory.GetInstance().GetAppConfigService().UpdateScannerName(ContextService.GlobalContext.ScannerName);

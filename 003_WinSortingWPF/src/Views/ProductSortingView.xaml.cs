@@ -10,7 +10,6 @@
  */
 using ZensaLix.BusinessCommon;
 using ZensaLix.BusinessCommon.CommonService;
-using ZensaLix.BusinessCommon.Models;
 using static ZensaLix.BusinessFramework.ContextService;
 using ZensaLix.Models.JsonModels.Public;
 using ZensaLix.Models.JsonModels.Sort;
@@ -259,7 +258,7 @@ namespace WinSorting.WPF.Views
             // parent_id, so the flag is false.
             var model = ViewModel.SubCommodityCategory.SelectMany(p => p.CommodityList).FirstOrDefault(p => p.parent_id == id);
 
-            SortingDetailViewModel detail = new SortingDetailViewModel(id, ViewModel.UserCommodityListReq, model != null && model.SortingStatus != SortStatus.COMPLETE);
+            SortingDetailViewModel detail = new SortingDetailViewModel(id, ViewModel.UserCommodityListReq, model != null && model.SortingStatus != SortStatus.Sorted);
 
             detail.SubCategoryID = ViewModel.SubCommodityCatalogID;
 

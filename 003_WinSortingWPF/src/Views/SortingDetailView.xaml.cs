@@ -7,6 +7,8 @@
  * changes. Pop-up tools (mark editor, basket, sort, header and unit choosers) are built fresh in
  * overlay grids, and their completion callbacks reload or refresh the view model.
  */
+using ZensaLix.BusinessCommon.CommonService;
+using ZensaLix.UIResources.UIHelper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -20,7 +22,6 @@ using ZensaLix.BusinessFramework;
 using ZensaLix.Models;
 using ZensaLix.Models.Enums;
 using ZensaLix.Models.Enums.General;
-using ZensaLix.Models.Enums.UserAction;
 using ZensaLix.Models.JsonModels;
 using ZensaLix.Models.JsonModels.Commodity;
 using ZensaLix.Models.JsonModels.Public;
@@ -28,13 +29,11 @@ using ZensaLix.Models.JsonModels.Sort;
 using ZensaLix.Models.LocalModels;
 using ZensaLix.Models.LocalModels.Sorting;
 using ZensaLix.Models.LocalModels.Transfer;
-using ZensaLix.Models.Report;
 using ZensaLix.UIResources.Controls;
 using ZensaLix.UIResources.Enums;
 using ZensaLix.Utils;
 using WinSorting.WPF.Controls;
 using WinSorting.WPF.ViewModels;
-using RatingBar = ZensaLix.UIResources.Controls.RatingBar;
 using UserControl = System.Windows.Controls.UserControl;
 using WinSorting.WPF.Utils;
 
@@ -334,7 +333,7 @@ namespace WinSorting.WPF.Views
             {
                 // Stable readings are saved directly only in weight mode 0 and only while no mark
                 // editor is open; in other modes they do nothing here.
-                case BalanceInputArgs.BalanceInputType.StableValue:
+                case BalanceInputArgs.BalanceInputType.MockKeyboard:
                     if (markToolIsVisible)
                         return;
 
@@ -353,7 +352,7 @@ namespace WinSorting.WPF.Views
                 // set the shown title and ComWeight, which clicks and order-code scans later save.
                 // A reading of 1.25 with unit kg shows "1.25 kg". The work is posted to the
                 // dispatcher with BeginInvoke.
-                case BalanceInputArgs.BalanceInputType.UnstableValue:
+                case BalanceInputArgs.BalanceInputType.Com:
                     var cc = BusinessFactory.GetInstance().GetAppConfigService()
                         .GetWeightModeSettingInfo();
                     if (cc.IsMode1)
@@ -381,7 +380,7 @@ namespace WinSorting.WPF.Views
         {
             // Only single-commodity completions move the selection on to the next unsorted line;
             // other sorting modes leave it in place.
-            if (info.Mode != CommoditySortingCompletedArgs.SortingMode.SingCommodity)
+            if (info.Mode != CommoditySortingCompletedArgs.SortingMode.Commodity)
                 return;
             DispatcherUtils.BeginInvoke(() =>
             {
@@ -494,7 +493,7 @@ namespace WinSorting.WPF.Views
             gridMarkTool.Children.Clear();
             //强制刷新Grid,否则界面不会单例
             gridMarkTool.UpdateLayout();
-            var vm = new SortingMarkViewModel(commodity, sortOperate, CommoditySortingCompletedArgs.SortingMode.SingCommodity);
+            var vm = new SortingMarkViewModel(commodity, sortOperate, CommoditySortingCompletedArgs.SortingMode.Commodity);
             // HasPre and HasNext come from the line's index: index 0 of 5 lines gives HasPre false
             // and HasNext true, index 4 gives HasPre true and HasNext false.
             vm.HasPre = sortOperate.CommodityList.IndexOf((CommodityDetail)commodity) > 0;

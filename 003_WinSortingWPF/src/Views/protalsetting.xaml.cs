@@ -120,7 +120,7 @@ namespace WinSorting.WPF.Views
                     // The role follows the checkbox: sorter if checked, customer otherwise,
                     // including an unset checkbox. It is then persisted with the other settings.
                     ContextService.GlobalContext.OtherSettings.LoginUserType =
-                        CommonSettings.Instance.IsSorter ? ZensaLix.BusinessFramework.Models.LoginUserType.Sorter : ZensaLix.BusinessFramework.Models.LoginUserType.Customer;
+                        CommonSettings.Instance.IsSorter ? ZensaLix.BusinessFramework.Models.LoginUserType.Sorter : ZensaLix.BusinessFramework.Models.LoginUserType.Supplier;
                     BusinessFactory.GetInstance().GetAppConfigService().UpdateOtherSettingsJson();
 
                     BusinessFactory.GetInstance().GetAppConfigService().GetRunTimes();

@@ -27,12 +27,12 @@ namespace ZensaLix.BusinessFramework.Services
         /// <summary>
         /// 选中筐的总重：每种筐的重量乘以个数之和，重量无法解析的筐不计
         /// </summary>
-        public static decimal ParseBasketWeight(List<Tuple<string, int>> baskets)
+        public static double ParseBasketWeight(List<Tuple<string, int>> baskets)
         {
-            decimal total = 0;
+            double total = 0;
             foreach (var basket in baskets)
             {
-                if (decimal.TryParse(basket.Item1, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal weight))
+                if (double.TryParse(basket.Item1, NumberStyles.Number, CultureInfo.InvariantCulture, out double weight))
                     total += weight * basket.Item2;
             }
             return total;

@@ -1,0 +1,191 @@
+/*
+ * Weighing overlay for one ordered commodity, driven by the SortingMarkViewModel set as its
+ * DataContext. The radio buttons pick single, multi or fixed-count weighing and copy the choice
+ * into the view model's mode flags; the touch keypad types into the focused text box the same way
+ * PrepareSortingMarkTool does. Confirm, record-weight, reset and stock-out are handed to the view
+ * model, and its ViewVisible is mirrored onto this control's Visibility, so the view model closes
+ * the overlay when it collapses the dialog. Pre and next only call SwitchCommodity; the host
+ * decides what to open. The control starts collapsed until the host sets it visible.
+ */
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using ZensaLix.UIResources.Controls;
+using WinSorting.WPF.ViewModels;
+
+namespace WinSorting.WPF.Controls
+{
+    public partial class SortingMarkTool : UserControl
+    {
+        /// <summary>
+        /// 切换上一个/下一个商品，参数为 "pre" 或 "next"
+        /// </summary>
+        public Action<string> SwitchCommodity { get; set; }
+
+        /// <summary>
+        /// The view model whose PropertyChanged is currently hooked; null when DataContext is
+        /// something else.
+        /// </summary>
+        SortingMarkViewModel vm;
+
+        public SortingMarkTool()
+        {
+            InitializeComponent();
+            this.DataContextChanged += SortingMarkTool_DataContextChanged;
+            this.IsVisibleChanged += SortingMarkTool_IsVisibleChanged;
+        }
+
+        private void SortingMarkTool_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (vm != null)
+            {
+                vm.PropertyChanged -= Vm_PropertyChanged;
+            }
+            vm = DataContext as SortingMarkViewModel;
+            if (vm != null)
+            {
+                vm.PropertyChanged += Vm_PropertyChanged;
+            }
+            else
+            {
+                // A tool declared in markup inherits the page's view model; without a mark view
+                // model it has nothing to show, so it stays hidden.
+                this.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        private void Vm_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != "ViewVisible")
+                return;
+            // ViewVisible can be set from a BackgroundWorker thread.
+            if (Dispatcher.CheckAccess())
+            {
+                this.Visibility = vm.ViewVisible;
+            }
+            else
+            {
+                var model = vm;
+                Dispatcher.BeginInvoke(new Action(() => this.Visibility = model.ViewVisible));
+            }
+        }
+
+        private void SortingMarkTool_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (this.IsVisible)
+            {
+                // Focus waits for layout so the amount box can take scale or keypad input.
+                Dispatcher.BeginInvoke(new Action(() => tbAmount.Focus()), System.Windows.Threading.DispatcherPriority.Input);
+            }
+        }
+
+        private void rdoSingleSort_Checked(object sender, RoutedEventArgs e)
+        {
+            if (vm == null)
+                return;
+            vm.IsMultiSort = false;
+            vm.IsConstSort = false;
+            vm.MultipleSortingInputIsChecked = false;
+            vm.SingleSortingInputIsChecked = true;
+            tbAmount?.Focus();
+        }
+
+        private void rdoMultiSort_Checked(object sender, RoutedEventArgs e)
+        {
+            if (vm == null)
+                return;
+            vm.IsConstSort = false;
+            vm.IsMultiSort = true;
+            vm.SingleSortingInputIsChecked = false;
+            vm.MultipleSortingInputIsChecked = true;
+            tbAmount?.Focus();
+        }
+
+        private void rdoConstSort_Checked(object sender, RoutedEventArgs e)
+        {
+            if (vm == null)
+                return;
+            vm.IsMultiSort = false;
+            vm.IsConstSort = true;
+            vm.SingleSortingInputIsChecked = false;
+            vm.MultipleSortingInputIsChecked = false;
+            // 固定数量：默认份数和每份数量，Amount 由两者相乘得出
+            vm.SetConstNumber();
+            tbConstNumber?.Focus();
+        }
+
+        private void btnKeyDown_Click(object sender, RoutedEventArgs e)
+        {
+            string content = (sender as AiButton).Text;
+            switch (content)
+            {
+                case "退格":
+                    PrepareSortingMarkTool.Send("Back");
+                    break;
+                case "清空":
+                    if (Keyboard.FocusedElement is TextBox textBox)
+                    {
+                        textBox.Text = "";
+                    }
+                    break;
+                default:
+                    PrepareSortingMarkTool.Send(content);
+                    break;
+            }
+        }
+
+        private void btnPre_Click(object sender, RoutedEventArgs e)
+        {
+            SwitchCommodity?.Invoke("pre");
+        }
+
+        private void btnNext_Click(object sender, RoutedEventArgs e)
+        {
+            SwitchCommodity?.Invoke("next");
+        }
+
+        private void btnClose_Click(object sender, RoutedEventArgs e)
+        {
+            if (vm != null)
+            {
+                // Collapsing through the view model also resets the commodity's ticket count.
+                vm.ViewVisible = Visibility.Collapsed;
+            }
+            this.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// 多次称重：提交本次重量并保留窗口，继续称下一次
+        /// </summary>
+        private void btnRecordWeight_Click(object sender, RoutedEventArgs e)
+        {
+            if (vm == null || string.IsNullOrEmpty(vm.Amount))
+                return;
+            vm.IsRecordWeight = true;
+            vm.ComfirmAsyn();
+        }
+
+        /// <summary>
+        /// 确认：提交后由 view model 收起窗口并通知主界面
+        /// </summary>
+        private void btnOK_Click(object sender, RoutedEventArgs e)
+        {
+            if (vm == null)
+                return;
+            vm.IsRecordWeight = false;
+            vm.ComfirmAsyn();
+        }
+
+        private void btnReset_Click(object sender, RoutedEventArgs e)
+        {
+            vm?.SortingResetAsyn();
+        }
+
+        private void btnStockOut_Click(object sender, RoutedEventArgs e)
+        {
+            vm?.RemarkStockOut();
+        }
+    }
+}
