@@ -25,7 +25,7 @@ namespace ZensaLix.Utils
 		{
 			lock (_lock)
 			{
-				var lines = Load(filePath).ToArray();
+				var lines = Load(filePath);
 				int index = FindKey(lines, section, key, out _);
 				if (index < 0)
 					return "";
@@ -39,7 +39,7 @@ namespace ZensaLix.Utils
 			lock (_lock)
 			{
 				var lines = Load(filePath);
-				int index = FindKey(lines.ToArray(), section, key, out int sectionEnd);
+				int index = FindKey(lines, section, key, out int sectionEnd);
 				string entry = key + "=" + value;
 				if (index >= 0)
 					lines[index] = entry;
@@ -106,11 +106,11 @@ namespace ZensaLix.Utils
 
 		// Returns the line of key in section, or -1; sectionEnd is the line after the section's
 		// last line, or -1 when the section is missing.
-		private static int FindKey(string[] lines, string section, string key, out int sectionEnd)
+		private static int FindKey(List<string> lines, string section, string key, out int sectionEnd)
 		{
 			sectionEnd = -1;
 			bool inSection = false;
-			for (int i = 0; i < lines.Length; i++)
+			for (int i = 0; i < lines.Count; i++)
 			{
 				var line = lines[i].Trim();
 				if (line.StartsWith("[") && line.EndsWith("]"))

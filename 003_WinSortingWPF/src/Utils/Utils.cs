@@ -4,8 +4,8 @@
  */
 using System;
 using System.Diagnostics;
-using System.Globalization;
 using System.Runtime.InteropServices;
+using ZensaLix.Utils;
 
 namespace WinSorting.WPF.Utils
 {
@@ -40,8 +40,7 @@ namespace WinSorting.WPF.Utils
         /// </summary>
         public static decimal ToDecimal(string value)
         {
-            decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal result);
-            return result;
+            return StringUtils.ToDecimal(value);
         }
 
         /// <summary>
