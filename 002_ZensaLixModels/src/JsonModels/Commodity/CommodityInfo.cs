@@ -917,12 +917,12 @@ namespace ZensaLix.Models.JsonModels.Commodity
         {
             get
             {
-                // Derived from total_status on every read. "1" gives Sorting, "2" gives Sorted,
+                // Derived from total_status on every read. "1" gives Unsort, "2" gives Sorted,
                 // and null or any other code gives NotSorted. The enum is named in full because
                 // the inherited SortStatus property hides it here.
                 if (total_status == "1")
                 {
-                    _sortingStatus = UIResources.Enums.SortStatus.Sorting;
+                    _sortingStatus = UIResources.Enums.SortStatus.Unsort;
                 }
                 else if (total_status == "2")
                 {
