@@ -390,7 +390,8 @@ namespace WinSorting.WPF.Views
             {
                 // The && binds tighter than the ||. With the first click mode, a double click is
                 // needed. With the second mode, or no mode set, a single press saves the weight.
-                // The XAML wires this handler to MouseDown, so ClickCount is the press count.
+                // The XAML wires this handler to PreviewMouseDown, so the tile's Button cannot
+                // swallow the press first, and ClickCount is the press count.
                 if (settingInfo.SelectedClickMode == PrinterSettingViewModel.refClickModeList[0] && e.ClickCount == 2 ||
                 (settingInfo.SelectedClickMode == PrinterSettingViewModel.refClickModeList[1] || settingInfo.SelectedClickMode == null))
                 {
@@ -429,15 +430,6 @@ namespace WinSorting.WPF.Views
         {
         }
 
-
-        /// <summary>
-        /// Every text change starts a new commodity list load, so the list is filtered as the user
-        /// types.
-        /// </summary>
-        private void txtCommodityName_TextChanged(object sender, TextChangedEventArgs e)
-        {
-            (this.DataContext as CustomerSortingDetailViewModel).GetCommodityListAsyn();
-        }
 
         private void PageBtnPre_Click(object sender, RoutedEventArgs e)
         {
