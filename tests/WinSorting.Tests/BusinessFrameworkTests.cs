@@ -5,6 +5,7 @@ using System.Linq;
 using Xunit;
 using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.BaseBusiness;
+using ZensaLix.Models.JsonModels.Print;
 using ZensaLix.Models.JsonModels.System;
 
 namespace WinSorting.Tests
@@ -46,6 +47,22 @@ namespace WinSorting.Tests
 			string downMsg;
 			Assert.False(BusinessFactory.GetInstance().GetJsonDataService<LoginReq, LoginResp>().GetJsonData(new LoginReq { name = "admin" }, out none, out downMsg));
 			Assert.False(string.IsNullOrEmpty(downMsg));
+		}
+
+		[Fact]
+		public void OneTouchPrintCheckSendsTheTicketFieldInItsForm()
+		{
+			using (var backend = BackendCollection.Start())
+			{
+				backend.Answer("/sortApi/sort/checkOneTouchPrint", "{\"status\":\"1\",\"message\":\"\"}");
+				CheckOneTouchPrintResp resp;
+				string msg;
+				Assert.True(BusinessFactory.GetInstance().GetJsonDataService<CheckOneTouchPrintReq, CheckOneTouchPrintResp>()
+					.GetJsonData(new CheckOneTouchPrintReq { user_id = "7", is_sort_ticket = "0" }, out resp, out msg, contentType: "application/x-www-form-urlencoded"));
+				var sent = backend.Last("/sortApi/sort/checkOneTouchPrint").Body;
+				Assert.Contains("user_id=7", sent);
+				Assert.Contains("is_sort_ticket=0", sent);
+			}
 		}
 
 		[Fact]
