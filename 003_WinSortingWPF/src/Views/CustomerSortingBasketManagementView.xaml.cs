@@ -37,8 +37,9 @@ namespace WinSorting.WPF.Views
         //自定义返回按钮执行完毕则触发此事件
         private void btnReturn_Click(object sender, RoutedEventArgs e)
         {
-            // Only hides this control; view-model state such as Detail is left unchanged.
-            this.Visibility = Visibility.Hidden;
+            // Only collapses this control, which makes CustomerSortingDetailView reload its list;
+            // view-model state such as Detail is left unchanged.
+            this.Visibility = Visibility.Collapsed;
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
