@@ -37,7 +37,19 @@ namespace WinSorting.WPF.ViewModels
         /// entries stay for another try.
         /// </summary>
         public ObservableCollection<NewGoods> NewGoodsList { get; set; }
-        public AutoCompleteCommodity SelectedCommodity { get; set; }
+        AutoCompleteCommodity selectedCommodity;
+        public AutoCompleteCommodity SelectedCommodity
+        {
+            get
+            {
+                return selectedCommodity;
+            }
+            set
+            {
+                selectedCommodity = value;
+                this.RaisePropertyChanged(nameof(this.SelectedCommodity));
+            }
+        }
 
         ObservableCollection<AutoCompleteCommodity> autoCompleteCommodities;
         public ObservableCollection<AutoCompleteCommodity> AutoCompleteCommodities
