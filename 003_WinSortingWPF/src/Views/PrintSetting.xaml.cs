@@ -45,8 +45,7 @@ namespace WinSorting.WPF.Views
            DependencyProperty.Register("PrinterList", typeof(ObservableCollection<string>), typeof(PrinterSetting), new PropertyMetadata(new ObservableCollection<string>()));
 
         /// <summary>
-        /// Bound by icComPortList through ElementName, so it is read from the window rather than
-        /// from the view model DataContext.
+        /// Bound by nothing: icComPortList shows the view model's SystemComList.
         /// </summary>
         public static readonly DependencyProperty ComListProperty =
           DependencyProperty.Register("ComList", typeof(ObservableCollection<string>), typeof(PrinterSetting), new PropertyMetadata(new ObservableCollection<string>()));
@@ -325,8 +324,8 @@ namespace WinSorting.WPF.Views
 
         private void AiButton_Click(object sender, RoutedEventArgs e)
         {
-            // The reset steps below run only when the dialog result is Cancel.
-            if (MsgBoxService.ShowMsg("初始化配置之后，需要填写企业域名或者企业编码，是否确定？", ZensaLix.UIResources.Enums.MsgButton.OkCancel) == ZensaLix.UIResources.Enums.MsgResult.Cancel)
+            // The reset steps below run only when the dialog result is OK.
+            if (MsgBoxService.ShowMsg("初始化配置之后，需要填写企业域名或者企业编码，是否确定？", ZensaLix.UIResources.Enums.MsgButton.OkCancel) == ZensaLix.UIResources.Enums.MsgResult.OK)
             {
                 // Clears the saved address and saves default portal settings with device id "1",
                 // so the portal setup window opens with an empty address.
