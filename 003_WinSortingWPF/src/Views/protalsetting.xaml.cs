@@ -34,6 +34,7 @@ namespace WinSorting.WPF.Views
         {
             InitializeComponent();
             this.DataContext = _vm;
+            chkSorter.IsChecked = CommonSettings.Instance.IsSorter;
 
             // A run count below 1 marks the first launch; the relabelled button text is what
             // btnReturn_Click tests to choose between exiting and closing.
