@@ -1,9 +1,10 @@
 /*
  * Starts the application and routes raw keyboard input. Startup ends other WinSorting processes,
  * unpacks a waiting AiUpdate.zip beside the app, and starts a keyboard hook window. The hook's
- * handler forwards key presses to the barcode scanner and raises static events only while the
- * Index window is active. Startup then loads config values into GlobalContext, migrating the older
- * login-account JSON when no other-settings JSON exists. It constructs the login and index windows
+ * handler raises GlobalKeyDown for every key press, and forwards key presses to the barcode
+ * scanner and raises the other static events only while the Index window is active. Startup then
+ * loads config values into GlobalContext, migrating the older login-account JSON when no
+ * other-settings JSON exists. It constructs the login and index windows
  * and shows either the portal setup or the login window, depending on the run count read
  * beforehand.
  */
@@ -50,8 +51,8 @@ namespace WinSorting.WPF
         public static string VERSION = "V001";
         public static ExceptionManager exceptionManager;
         /// <summary>
-        /// Set during startup. The input handler ignores all keys while this window is null or
-        /// inactive.
+        /// Set during startup. The input handler passes no key to the scanner or the scale while this
+        /// window is null or inactive.
         /// </summary>
         public static Index WinIndex;
         public static Login loginView;
@@ -142,16 +143,6 @@ namespace WinSorting.WPF
             kHook.Show();
             kHook.Input += (sender, eArg) =>
             {
-                // Keys are dropped unless the Index window exists and is the active window.
-                if (WinIndex == null)
-                {
-                    return;
-                }
-                if (!WinIndex.IsActive)
-                {
-                    return;
-                }
-
                 if (eArg.Data is RawInputKeyboardData rawKeyboard)
                 {
                     // Flags of 0 is a key press without the break or E0/E1 prefix bits, so key
@@ -167,6 +158,17 @@ namespace WinSorting.WPF
                         }
 
                         GlobalKeyDown?.Invoke(keyBoard, eArg);
+
+                        // The scanner and scale keys are dropped unless the Index window exists
+                        // and is the active window.
+                        if (WinIndex == null)
+                        {
+                            return;
+                        }
+                        if (!WinIndex.IsActive)
+                        {
+                            return;
+                        }
 
                         var isScanner = false;
                         if (eArg.Key == System.Windows.Input.Key.Return)
