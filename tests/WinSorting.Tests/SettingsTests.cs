@@ -1,3 +1,4 @@
+using WinSorting.WPF.ViewModels;
 using Xunit;
 using ZensaLix.BusinessFramework;
 using ZensaLix.Models.JsonModels.System;
@@ -22,6 +23,24 @@ namespace WinSorting.Tests
 			Assert.True(printer.IsPrinterOpened);
 			Assert.True(config.UpdateScannerName("Scanner-2"));
 			Assert.Equal("Scanner-2", config.GetScannerName());
+		}
+
+		[Fact]
+		public void PrinterSettingsSaveTheChosenScalePortClickModeAndPrecision()
+		{
+			// The values the settings window's lists and radio buttons write into its view model.
+			var vm = new PrinterSettingViewModel();
+			vm.SelectedScaleType = "越秀";
+			vm.SelectedClickMode = vm.ClickModeList[1];
+			vm.WeightModeSetting.Precision1 = vm.WeightModeSetting.Precision3 = false;
+			vm.WeightModeSetting.Precision2 = true;
+			foreach (var port in vm.SystemComList) port.IsSelected = false;
+			vm.SystemComList.Add(new WeightModeSettingInfo { ComName = "COM7", IsSelected = true });
+			vm.SaveWeightModeSetting();
+
+			var saved = BusinessFactory.GetInstance().GetAppConfigService().GetWeightModeSettingInfo();
+			Assert.Equal(new[] { "越秀", "单击取重", "COM7" }, new[] { saved.SelectedScaleType, saved.SelectedClickMode, saved.ComName });
+			Assert.True(saved.Precision2);
 		}
 
 		[Fact]
