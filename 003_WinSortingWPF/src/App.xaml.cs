@@ -230,6 +230,8 @@ namespace WinSorting.WPF
             {
                 GlobalContext.OtherSettings = oldOtherSettingsJson.JsonToObject<Models.OtherSettings>();
             }
+            // The template saved by the printer settings window is the one login loads.
+            GlobalContext.SelectedPrintTemplate = GlobalContext.OtherSettings.SelectedPrintTemplate;
             GlobalContext.SortingAndPrintTiming = BusinessFactory.GetInstance().GetAppConfigService().GetSortingAndPrintTiming();
             // Must follow the OtherSettings assignment, since it reads the saved login user type.
             CommonSettings.Instance.IsSorter = GlobalContext.OtherSettings.LoginUserType == Models.LoginUserType.Sorter;
