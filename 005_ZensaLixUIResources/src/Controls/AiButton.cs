@@ -1,6 +1,7 @@
 /*
- * A button whose Text, when set, becomes its content. The shape, brush and shortcut settings the
- * views give it are kept as dependency properties for styles to use.
+ * A button whose Text, whenever set, becomes its content, even when the same text is set again
+ * after the content was changed directly. The shape, brush and shortcut settings the views give
+ * it are kept as dependency properties for styles to use.
  */
 using System.Windows;
 using System.Windows.Controls;
@@ -19,7 +20,7 @@ namespace ZensaLix.UIResources.Controls
         public string Text
         {
             get { return (string)GetValue(TextProperty); }
-            set { SetValue(TextProperty, value); }
+            set { SetValue(TextProperty, value); Content = value; }
         }
 
         public static readonly DependencyProperty ButtonShapeProperty = DependencyProperty.Register("ButtonShape", typeof(string), typeof(AiButton));
