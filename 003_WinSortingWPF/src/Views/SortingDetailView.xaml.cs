@@ -609,10 +609,10 @@ namespace WinSorting.WPF.Views
             var rd = sender as RadioButton;
             if (rd == null)
                 return;
-            // A radio button with no Tag clears the unit filter with null; the value goes into the
-            // static field, shared by every instance of this view, and then into the view model
-            // before the reload.
-            _selectedUnit = rd.Tag == null ? null : rd.Tag.ToString();
+            // The Tag is the CommodityUnit; its bare Unit (null for 全部) is the unit filter. The
+            // value goes into the static field, shared by every instance of this view, and then
+            // into the view model before the reload.
+            _selectedUnit = (rd.Tag as CommodityUnit)?.Unit;
             var vm = DataContext as SortingDetailViewModel;
             vm.Unit = _selectedUnit;
             vm.GetCommodityListAsyn();
