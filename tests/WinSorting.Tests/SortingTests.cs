@@ -1,10 +1,14 @@
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Ports;
 using System.Runtime.Serialization;
 using WinSorting.WPF.Utils;
 using Xunit;
+using ZensaLix.Utils;
 
 namespace WinSorting.Tests
 {
+	[Collection("Log")]
 	public class SortingTests
 	{
 		private class PlainScale : ScalesComHelper
@@ -27,6 +31,22 @@ namespace WinSorting.Tests
 			opo.OnOPBoxCallBack("1,0,0,kg,1.250", 14);
 			opo.OnOPBoxCallBack("broken", 6);
 			Assert.Equal(new[] { "1.250", "0" }, weights);
+		}
+
+		[Fact]
+		public void APortThatCannotOpenIsLoggedAndTheNextIsStillTried()
+		{
+			Log.LogDirectory = Path.Combine(Path.GetTempPath(), "winsorting-log-" + Path.GetRandomFileName());
+			// As MainWindow's adaptive mode does, one port after another; neither exists on this machine.
+			foreach (var name in new[] { "COM250", "COM251" })
+			{
+				var port = new SerialPortUtil(name, SerialPortBaudRates.BaudRate_9600, Parity.None, SerialPortDatabits.EightBits, StopBits.One);
+				port.OpenPort();
+				Assert.False(port.IsOpen);
+			}
+			string text = File.ReadAllText(Directory.GetFiles(Log.LogDirectory)[0]);
+			Assert.Contains("打开串口失败：COM250", text);
+			Assert.Contains("打开串口失败：COM251", text);
 		}
 	}
 }

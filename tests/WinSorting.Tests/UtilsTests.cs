@@ -4,6 +4,8 @@ using ZensaLix.Utils;
 
 namespace WinSorting.Tests
 {
+	/// <summary>Tests that point Log.LogDirectory at their own folder run one at a time.</summary>
+	[Collection("Log")]
 	public class UtilsTests
 	{
 		[Fact]

@@ -16,6 +16,7 @@ using System.IO.Ports;
 using System.Threading;
 using System.Windows;
 using RJCP.IO.Ports;
+using ZensaLix.Utils;
 
 namespace WinSorting.WPF.Utils
 {
@@ -497,9 +498,19 @@ namespace WinSorting.WPF.Utils
             return SerialPortStream.GetPortNames();
         }
 
+        /// <summary>
+        /// 打开串口；打不开（被占用或不存在）时只记日志，不抛出，其他串口照常打开
+        /// </summary>
         public void OpenPort()
         {
-            _port.Open();
+            try
+            {
+                _port.Open();
+            }
+            catch (Exception ex)
+            {
+                Log.Write(Log.LogType.ERROR, ex, "打开串口失败：" + PortName, "SerialPortUtil.OpenPort");
+            }
         }
 
         public void ClosePort()
