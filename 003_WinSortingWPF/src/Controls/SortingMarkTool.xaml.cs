@@ -5,13 +5,17 @@
  * PrepareSortingMarkTool does. Confirm, record-weight, reset and stock-out are handed to the view
  * model, and its ViewVisible is mirrored onto this control's Visibility, so the view model closes
  * the overlay when it collapses the dialog. Pre and next only call SwitchCommodity; the host
- * decides what to open. The control starts collapsed until the host sets it visible.
+ * decides what to open. The control starts collapsed until the host sets it visible. The
+ * tare-last and real-time weight switches start from the weight mode settings, after which the
+ * view model saves each change; the remark and inner remark are saved through the view model, and
+ * the production date is picked in the shared date panel and submitted by the view model.
  */
 using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using ZensaLix.BusinessFramework;
 using ZensaLix.UIResources.Controls;
 using WinSorting.WPF.ViewModels;
 
@@ -47,6 +51,12 @@ namespace WinSorting.WPF.Controls
             if (vm != null)
             {
                 vm.PropertyChanged += Vm_PropertyChanged;
+                // The switches are filled from the stored settings before Loaded, so only the
+                // operator's later changes are saved back.
+                var weightSetting = BusinessFactory.GetInstance().GetAppConfigService().GetWeightModeSettingInfo();
+                vm.EnableTareLast = weightSetting.EnableTareLast;
+                vm.EnableRealTimeWeight = weightSetting.EnableRealTimeWeight;
+                vm.Loaded = true;
             }
             else
             {
@@ -186,6 +196,36 @@ namespace WinSorting.WPF.Controls
         private void btnStockOut_Click(object sender, RoutedEventArgs e)
         {
             vm?.RemarkStockOut();
+        }
+
+        /// <summary>
+        /// 保存备注
+        /// </summary>
+        private void btnRemark_Click(object sender, RoutedEventArgs e)
+        {
+            vm?.UpdateRemark(tbRemark.Text, null);
+        }
+
+        /// <summary>
+        /// 保存内部备注
+        /// </summary>
+        private void btnInnerRemark_Click(object sender, RoutedEventArgs e)
+        {
+            vm?.UpdateInnerRemark(tbInnerRemark.Text, null);
+        }
+
+        /// <summary>
+        /// 生产日期：在共用的生产日期面板选择，确认时由 view model 提交，取消不提交
+        /// </summary>
+        private void btnMfgDate_Click(object sender, RoutedEventArgs e)
+        {
+            if (vm == null)
+                return;
+            var model = vm;
+            ContextService.GlobalContext.IsMfgOptionsSetting = false;
+            ContextService.GlobalContext.MfgOptionsSettingTitle = "生产日期";
+            ContextService.GlobalContext.ShowMfgDate = true;
+            Index.mfgDateComplete = isClosed => !isClosed && model.SubmitDateAsyn();
         }
     }
 }
