@@ -116,6 +116,7 @@ namespace WinSorting.WPF.Views
         private void btnReturn_Click(object sender, RoutedEventArgs e)
         {
             this.Visibility = Visibility.Collapsed;
+            Index.WinMainPoint.Return();
         }
 
         private void ctrlFilter_SelectFinished()

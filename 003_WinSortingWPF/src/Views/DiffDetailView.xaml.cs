@@ -181,6 +181,7 @@ namespace WinSorting.WPF.Views
         private void btnReturn_Click(object sender, RoutedEventArgs e)
         {
             this.Visibility = Visibility.Collapsed;
+            Index.WinMainPoint.Return();
         }
         private void markTool_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {

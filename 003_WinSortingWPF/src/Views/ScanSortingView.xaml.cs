@@ -79,6 +79,7 @@ namespace WinSorting.WPF.Views
         {
             this.Visibility = Visibility.Collapsed;
             IsShown = false;
+            Index.WinMainPoint.Return();
         }
 
         /// <summary>

@@ -85,6 +85,7 @@ namespace WinSorting.WPF.Views
             // again. Becoming visible again changes the inner view's visibility and so triggers a
             // reload.
             this.Visibility = Visibility.Hidden;
+            Index.WinMainPoint.Return();
         }
 
         private void pageBtnPre_Click(object sender, RoutedEventArgs e)
