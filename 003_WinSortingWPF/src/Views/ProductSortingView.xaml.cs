@@ -37,8 +37,8 @@ namespace WinSorting.WPF.Views
     public partial class ProductSortingView : UserControl
     {
         /// <summary>
-        /// Backing field for ViewModel; the getter creates it on first read, and handlers that read
-        /// _viewModel directly depend on the getter having run before them.
+        /// Backing field for ViewModel; the getter creates it on first read, so handlers read it
+        /// through ViewModel.
         /// </summary>
         ViewModels.ProductSorttingViewModel _viewModel;
         public ViewModels.ProductSorttingViewModel ViewModel
@@ -130,7 +130,7 @@ namespace WinSorting.WPF.Views
             if (sortingDetailView.Visibility == Visibility.Collapsed)
             {
                 ViewModel.GetCommodityListAsyn();
-                _viewModel.DisablePrinterTicket = GlobalContext.PrinterSeting.DisablePrinterTicket;
+                ViewModel.DisablePrinterTicket = GlobalContext.PrinterSeting.DisablePrinterTicket;
             }
         }
 
@@ -140,7 +140,7 @@ namespace WinSorting.WPF.Views
             // cleared and the catalogue reloaded only when ScanSortingView is not showing.
             if (this.Visibility == Visibility.Visible)
             {
-                _viewModel.DisablePrinterTicket = GlobalContext.PrinterSeting.DisablePrinterTicket;
+                ViewModel.DisablePrinterTicket = GlobalContext.PrinterSeting.DisablePrinterTicket;
                 if (!ScanSortingView.IsShown)
                 {
                     txtCommodityName.Clear();
@@ -197,6 +197,7 @@ namespace WinSorting.WPF.Views
             // Collapsing the view raises productSortingView_IsVisibleChanged, which detaches the
             // scanner handler.
             this.Visibility = Visibility.Collapsed;
+            Index.WinMainPoint.Return();
         }
 
         private void btnCustomer_Click(object sender, RoutedEventArgs e)
