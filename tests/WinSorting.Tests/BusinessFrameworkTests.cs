@@ -33,6 +33,30 @@ namespace WinSorting.Tests
 		}
 
 		[Fact]
+		public void RequestsAfterTheLoginCarryTheSession()
+		{
+			using (var backend = BackendCollection.Start())
+			{
+				backend.Answer("/sortApi/login/login", "{\"status\":\"1\",\"message\":\"\",\"data\":{\"sid\":\"S1\",\"token\":\"T1\",\"user_name\":\"admin\"}}");
+				backend.Answer("/sortApi/sort/BasketList", "{\"status\":\"1\",\"data\":[]}");
+				LoginResp resp;
+				string msg;
+				Assert.True(BusinessFactory.GetInstance().GetJsonDataService<LoginReq, LoginResp>().GetJsonData(new LoginReq { name = "admin", password = "pw" }, out resp, out msg));
+				// What LoginViewModel.ExcuteLogin does with a successful answer.
+				resp.HasLogin = true;
+				ContextService.GlobalContext.CurrentLoginUser = resp;
+				ContextService.GetBasketList();
+
+				var sent = backend.Last("/sortApi/sort/BasketList");
+				Assert.Contains("sid=S1", sent.Query);
+				Assert.Contains("token=T1", sent.Query);
+				Assert.Equal("S1", sent.Headers["X-Client-UserId"]);
+				Assert.Equal("S1", sent.Headers["user-code"]);
+				ContextService.GlobalContext.CurrentLoginUser = null;
+			}
+		}
+
+		[Fact]
 		public void RefusedOrUnreachableBackendGivesFalseWithTheMessage()
 		{
 			using (var backend = BackendCollection.Start())

@@ -307,6 +307,8 @@ namespace WinSorting.WPF.ViewModels
                     // The response and MQTT config are stored first. HttpJsonRequest.uid and
                     // username are static, so the values set here are shared process-wide and are
                     // in place before the config task starts and the version report is sent.
+                    // HasLogin makes the later requests carry sid, token and the user headers.
+                    resp.HasLogin = true;
                     GlobalContext.CurrentLoginUser = resp;
                     ContextService.GetMqttConfig();
                     // The order-line updates of this gateway arrive over MQTT once connected.
