@@ -1,6 +1,9 @@
+using System;
+using System.IO;
 using WinSorting.WPF.ViewModels;
 using Xunit;
 using ZensaLix.BusinessFramework;
+using ZensaLix.BusinessFramework.BaseBusiness;
 using ZensaLix.Models.JsonModels.System;
 using ZensaLix.Models.LocalModels.BusinessFramework;
 
@@ -41,6 +44,17 @@ namespace WinSorting.Tests
 			var saved = BusinessFactory.GetInstance().GetAppConfigService().GetWeightModeSettingInfo();
 			Assert.Equal(new[] { "越秀", "单击取重", "COM7" }, new[] { saved.SelectedScaleType, saved.SelectedClickMode, saved.ComName });
 			Assert.True(saved.Precision2);
+		}
+
+		[Fact]
+		public void AccountShortcutIsInTheConfigFileARestartReads()
+		{
+			// The JSON AppConfigService.UpdateOtherSettingsJson hands on; OtherSettings itself can't be
+			// serialized under Mono (IdName has a WPF event handler).
+			string json = "{\"LoginAccounts\":[{\"UserName\":\"分拣员\",\"Account\":\"" + Guid.NewGuid().ToString("N") + "\",\"Password\":\"pw7\"}]}";
+			LocalConfigService.UpdateOtherSettingsJson(json);
+			// A restart reads the file afresh.
+			Assert.Contains("OtherSettingsJson=" + json, File.ReadAllLines(LocalConfigService._appConfigFilePath));
 		}
 
 		[Fact]

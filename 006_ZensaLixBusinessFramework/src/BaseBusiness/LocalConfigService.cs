@@ -922,6 +922,8 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
             try
             {
                 IniUtils.Write(_appConfigFilePath, "WeightMode", "OtherSettingsJson", otherSettingsJson, false);
+                // 登录账号快捷方式须在重启后仍在，写入后立即保存到文件
+                IniUtils.save();
             }
             catch (Exception ex)
             {
