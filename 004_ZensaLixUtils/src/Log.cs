@@ -1,5 +1,7 @@
 /*
  * Writes log entries, one line each, to a dated file in the Log folder beside the program.
+ * An exception, also one carried in event args, is written with its message and stack, and other
+ * objects as JSON.
  */
 using System;
 using System.IO;
@@ -32,7 +34,36 @@ namespace ZensaLix.Utils
 
 		public static void Write(LogType type, object message, string detail = "", string source = "")
 		{
-			Append(type.ToString().ToUpper(), message + (string.IsNullOrEmpty(detail) ? "" : " | " + detail) + (string.IsNullOrEmpty(source) ? "" : " | " + source));
+			Append(type.ToString().ToUpper(), Describe(message) + (string.IsNullOrEmpty(detail) ? "" : " | " + detail) + (string.IsNullOrEmpty(source) ? "" : " | " + source));
+		}
+
+		/// <summary>
+		/// 异常，或事件参数里的异常（ThreadExceptionEventArgs.Exception、UnhandledExceptionEventArgs.ExceptionObject 等），
+		/// 写出类型、消息和堆栈；字符串和简单值原样写出，其他对象写成JSON
+		/// </summary>
+		private static string Describe(object message)
+		{
+			if (message == null || message is string || message.GetType().IsPrimitive)
+				return message + "";
+			var error = message as Exception;
+			if (error == null && message is EventArgs)
+			{
+				foreach (var property in message.GetType().GetProperties())
+				{
+					if (error == null && property.GetIndexParameters().Length == 0 && (typeof(Exception).IsAssignableFrom(property.PropertyType) || property.Name == "ExceptionObject"))
+						error = property.GetValue(message) as Exception;
+				}
+			}
+			if (error != null)
+				return error.ToString();
+			try
+			{
+				return message.ObjToJson();
+			}
+			catch (Exception)
+			{
+				return message.ToString();
+			}
 		}
 
 		public static void WriteJsonLog(JsonLogType type, string url, string json, string remark, string fid)

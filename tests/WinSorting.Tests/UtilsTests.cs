@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Threading;
 using Xunit;
 using ZensaLix.Utils;
 
@@ -17,6 +19,20 @@ namespace WinSorting.Tests
 			string text = File.ReadAllText(Directory.GetFiles(Log.LogDirectory)[0]);
 			Assert.Contains("[ERROR] System.IO.IOException: disk gone | saving | Saver.Save", text);
 			Assert.Contains("[BefRequestJson] [F1] http://127.0.0.1/x {\"a\":1}", text);
+		}
+
+		[Fact]
+		public void ExceptionInEventArgsIsLoggedWithItsMessageAndStack()
+		{
+			Log.LogDirectory = Path.Combine(Path.GetTempPath(), "winsorting-log-" + Path.GetRandomFileName());
+			Exception thrown = null;
+			try { throw new InvalidOperationException("scale port closed"); }
+			catch (Exception ex) { thrown = ex; }
+			// As ExceptionManager.Application_ThreadException passes its event args.
+			Log.Write(Log.LogType.ERROR, new ThreadExceptionEventArgs(thrown), "Application_ThreadException", "ApplicationHelper.Application_ThreadException");
+			string text = File.ReadAllText(Directory.GetFiles(Log.LogDirectory)[0]);
+			Assert.Contains("[ERROR] System.InvalidOperationException: scale port closed", text);
+			Assert.Contains(nameof(ExceptionInEventArgsIsLoggedWithItsMessageAndStack), text);
 		}
 	}
 }

@@ -163,13 +163,13 @@ namespace WinSorting.WPF.Manager
                 // one.
                 if (e.Exception.InnerException != null)
                 {
-                    Log.Write(Log.LogType.ERROR, e.ToString(), e.Exception.InnerException.StackTrace.ToString(System.Globalization.CultureInfo.InvariantCulture), "ApplicationHelper.Current_DispatcherUnhandledException");
+                    Log.Write(Log.LogType.ERROR, e, e.Exception.InnerException.StackTrace.ToString(System.Globalization.CultureInfo.InvariantCulture), "ApplicationHelper.Current_DispatcherUnhandledException");
                    
                     
                 }
                 else
                 {
-                    Log.Write(Log.LogType.ERROR, e.ToString(), e.Exception.StackTrace, "ApplicationHelper.Current_DispatcherUnhandledException");
+                    Log.Write(Log.LogType.ERROR, e, e.Exception.StackTrace, "ApplicationHelper.Current_DispatcherUnhandledException");
                 
                 }
                 // Showing the raw message and setting Handled keeps the dispatcher running, so
