@@ -894,6 +894,7 @@ namespace ZensaLix.Models.JsonModels.Commodity
         /// A public delegate set by the owning code. It may stay null, because the call above uses
         /// ?.Invoke.
         /// </summary>
+        [JsonIgnore]
         public Action<bool> IsSelectedChanged;
         /// <summary>
         /// //汇总的分拣总状态（由API后端传回）（0:无法分拣 1未分拣 2已分拣）
