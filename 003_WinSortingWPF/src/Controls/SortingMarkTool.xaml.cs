@@ -7,16 +7,21 @@
  * the overlay when it collapses the dialog. Pre and next only call SwitchCommodity; the host
  * decides what to open. The control starts collapsed until the host sets it visible. The
  * tare-last and real-time weight switches start from the weight mode settings, after which the
- * view model saves each change; the remark and inner remark are saved through the view model, and
- * the production date is picked in the shared date panel and submitted by the view model.
+ * view model saves each change; while real-time weight is on and the tool is visible, the scale's
+ * latest weight is written to Amount every GetRealWeightPeriod milliseconds. The remark and inner
+ * remark are saved through the view model, and the production date is picked in the shared date
+ * panel and submitted by the view model.
  */
 using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Threading;
 using ZensaLix.BusinessFramework;
+using ZensaLix.Models.LocalModels.Transfer;
 using ZensaLix.UIResources.Controls;
+using WinSorting.WPF.Utils;
 using WinSorting.WPF.ViewModels;
 
 namespace WinSorting.WPF.Controls
@@ -34,9 +39,34 @@ namespace WinSorting.WPF.Controls
         /// </summary>
         SortingMarkViewModel vm;
 
+        /// <summary>
+        /// 实时称重：秤最近一次的重量，由一个共用的监听记下
+        /// </summary>
+        static string realTimeWeight;
+        static SortingMarkTool()
+        {
+            ReportManager.Instance.AddListener<BalanceInputArgs>(info =>
+            {
+                if (info.Type == BalanceInputArgs.BalanceInputType.Com)
+                    realTimeWeight = info.Weight;
+            });
+        }
+
+        /// <summary>
+        /// 实时称重定时器，间隔为 GetRealWeightPeriod
+        /// </summary>
+        DispatcherTimer realTimeWeightTimer = new DispatcherTimer();
+
         public SortingMarkTool()
         {
             InitializeComponent();
+            realTimeWeightTimer.Tick += (s, e) =>
+            {
+                if (vm == null || realTimeWeight == null)
+                    return;
+                vm.Amount = realTimeWeight;
+                vm.HasRealTimeWeight = true;
+            };
             this.DataContextChanged += SortingMarkTool_DataContextChanged;
             this.IsVisibleChanged += SortingMarkTool_IsVisibleChanged;
         }
@@ -54,6 +84,9 @@ namespace WinSorting.WPF.Controls
                 // The switches are filled from the stored settings before Loaded, so only the
                 // operator's later changes are saved back.
                 var weightSetting = BusinessFactory.GetInstance().GetAppConfigService().GetWeightModeSettingInfo();
+                vm.GetRealWeightPeriod = weightSetting.GetRealWeightPeriod;
+                realTimeWeightTimer.Interval = TimeSpan.FromMilliseconds(vm.GetRealWeightPeriod);
+                vm.EnableRealTimeWeightChanged = on => realTimeWeightTimer.IsEnabled = on && IsVisible;
                 vm.EnableTareLast = weightSetting.EnableTareLast;
                 vm.EnableRealTimeWeight = weightSetting.EnableRealTimeWeight;
                 vm.Loaded = true;
@@ -84,6 +117,7 @@ namespace WinSorting.WPF.Controls
 
         private void SortingMarkTool_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            realTimeWeightTimer.IsEnabled = IsVisible && vm != null && vm.EnableRealTimeWeight;
             if (this.IsVisible)
             {
                 // Focus waits for layout so the amount box can take scale or keypad input.
