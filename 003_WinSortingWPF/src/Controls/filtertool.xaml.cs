@@ -1,7 +1,7 @@
 /*
  * A filter panel that writes the user's choices straight into the request object set as its
- * DataContext, either a GetSortCommodityListReq or a GetStockCommodityListReq. Delivery times,
- * lines and the supplier are written as soon as they change. Picking warehouses rebuilds the
+ * DataContext, a GetSortCommodityListReq, GetStockCommodityListReq or GetDiffCommodityListReq.
+ * Delivery times, lines and the supplier are written as soon as they change. Picking warehouses rebuilds the
  * storage area list. Typing a supplier keyword restarts a 500 ms timer whose tick loads matching
  * providers into the global config. Each time the panel becomes visible it re-applies the role and
  * config rules for which controls show. Confirm raises SelectFinished and then hides the panel.
@@ -220,20 +220,19 @@ namespace WinSorting.WPF.Controls
         private void OptionalRadioButton_Checked(object sender, RoutedEventArgs e)
         {
 
-            // Assumes the DataContext is a GetSortCommodityListReq; the provider radio's Tag item
-            // becomes the selected Provider.
+            // The provider radio's Tag item becomes the selected Provider of the request.
             var radio = (sender as OptionalRadioButton).Tag as IdName;
-            ((this.DataContext as GetSortCommodityListReq)).Provider = radio;
+            (this.DataContext as ReqSearchBase).Provider = radio;
 
         }
         /// <summary>
-        /// ReqSearchBase is the common type here. The sort request is used when present, otherwise
-        /// the stock request, and the checked line's item is added to its Lines.
+        /// ReqSearchBase is the common type of the requests here; the checked line's item is added
+        /// to its Lines.
         /// </summary>
         private void OptionalRadioButton_Checked_1(object sender, RoutedEventArgs e)
         {
             var radio = (sender as OptionalRadioButton).Tag as IdName;
-            ((ReqSearchBase)(this.DataContext as GetSortCommodityListReq) ?? (this.DataContext as GetStockCommodityListReq)).Lines.Add(radio);
+            (this.DataContext as ReqSearchBase).Lines.Add(radio);
         }
 
         /// <summary>
@@ -242,7 +241,7 @@ namespace WinSorting.WPF.Controls
         private void OptionalRadioButton_Unchecked(object sender, RoutedEventArgs e)
         {
             var radio = (sender as OptionalRadioButton).Tag as IdName;
-            ((ReqSearchBase)(this.DataContext as GetSortCommodityListReq) ?? (this.DataContext as GetStockCommodityListReq)).Lines.Remove(radio);
+            (this.DataContext as ReqSearchBase).Lines.Remove(radio);
         }
         /// <summary>
         /// Enter searches at once instead of waiting for the timer.
