@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -6,6 +8,8 @@ using Xunit;
 using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.BaseBusiness;
 using ZensaLix.Models.JsonModels.Print;
+using ZensaLix.Models.JsonModels.Public;
+using ZensaLix.Models.JsonModels.Sort;
 using ZensaLix.Models.JsonModels.System;
 
 namespace WinSorting.Tests
@@ -98,6 +102,23 @@ namespace WinSorting.Tests
 				ContextService.GetBasketList();
 				Assert.Equal("大筐", ContextService.GlobalContext.BasketList.Single().name);
 			}
+		}
+
+		[Fact]
+		public void CheckedStoreHouseAndTagReachTheListAndDetailRequests()
+		{
+			// What ContextService's loaders do with the store houses and the search config.
+			ContextService.GlobalContext.StorageHouseList = new List<IdName> { new IdName { id = "H1" }, new IdName { id = "H2" } };
+			ContextService.GlobalContext.GlobalConfig = new SearchConfig { commodity_tag_list = new ObservableCollection<IdName> { new IdName { name = "有机" }, new IdName { name = "进口" } } };
+			// What the filters do with a checked store house and a checked tag.
+			ContextService.GlobalContext.StorageHouseList[1].IsSelected = true;
+			ContextService.GlobalContext.GlobalConfig.commodity_tag_list[0].IsSelected = true;
+
+			Assert.Equal("H2", new ReqSearchBase().store_id);
+			Assert.Equal("有机", new ReqSearchBase().goods_tag_names);
+			Assert.Equal("有机", new GetSortCommodityDetailReq().goods_tag_names);
+			ContextService.GlobalContext.StorageHouseList = null;
+			ContextService.GlobalContext.GlobalConfig = null;
 		}
 
 		[Fact]

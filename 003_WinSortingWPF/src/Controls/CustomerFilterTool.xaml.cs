@@ -172,5 +172,14 @@ namespace WinSorting.WPF.Controls
             var selectedValue = string.Join(",", v.SelectedItems.OfType<IdName>().ToList().Select(p => p.id));
             data.delivery_time = selectedValue; 
         }
+
+        /// <summary>
+        /// 勾选的仓库标记为IsSelected，store_id由此取值
+        /// </summary>
+        private void cboStorageHouse_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            foreach (var house in cboStorageHouse.Items.OfType<IdName>())
+                house.IsSelected = cboStorageHouse.SelectedItems.Contains(house);
+        }
     }
 }

@@ -332,10 +332,13 @@ namespace WinSorting.WPF.Controls
         }
 
         /// <summary>
-        /// Each warehouse change rebuilds the storage area choices.
+        /// Each warehouse change marks the checked warehouses IsSelected, which store_id reads, and
+        /// rebuilds the storage area choices.
         /// </summary>
         private void cboStorageHouse_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            foreach (var house in cboStorageHouse.Items.OfType<IdName>())
+                house.IsSelected = cboStorageHouse.SelectedItems.Contains(house);
             SetStorageAreaSource();
         }
     }

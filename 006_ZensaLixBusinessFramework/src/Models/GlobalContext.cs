@@ -103,6 +103,8 @@ namespace ZensaLix.BusinessFramework.Models
             set
             {
                 _globalConfig = value;
+                // 请求的goods_tag_names取自筛选中显示的商品标签
+                ReqSearchBase.SelectedGoodsTags = ReqBase.SelectedGoodsTags = GlobalConfig.commodity_tag_list;
                 RaisePropertyChanged("GlobalConfig");
             }
         }
@@ -429,6 +431,8 @@ namespace ZensaLix.BusinessFramework.Models
             }
             set { 
                 _storageHouseList = value;
+                // 请求的store_id取自筛选中勾选的仓库
+                ReqSearchBase.SelectedStoreageHouse = StorageHouseList;
                 RaisePropertyChanged("StorageHouseList");
             }
         }
