@@ -51,7 +51,13 @@ namespace ZensaLix.BusinessFramework
         public static void GetAllPrintTemplate()
         {
             if (Get(new GetAllPrintTemplateReq(), out GetAllPrintTemplateResp resp))
+            {
+                // 选中列表中与已存模板id相同的项，模板下拉框才显示已存的模板
+                var stored = GlobalContext.SelectedPrintTemplate;
                 GlobalContext.AllPrintTemplates = resp.data;
+                if (stored != null)
+                    GlobalContext.SelectedPrintTemplate = resp.data?.Find(t => t.id == stored.id) ?? stored;
+            }
         }
 
         /// <summary>
