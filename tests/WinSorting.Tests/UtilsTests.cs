@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using WinSorting.WPF.Manager;
 using Xunit;
 using ZensaLix.Utils;
 
@@ -33,6 +34,16 @@ namespace WinSorting.Tests
 			string text = File.ReadAllText(Directory.GetFiles(Log.LogDirectory)[0]);
 			Assert.Contains("[ERROR] System.InvalidOperationException: scale port closed", text);
 			Assert.Contains(nameof(ExceptionInEventArgsIsLoggedWithItsMessageAndStack), text);
+		}
+
+		[Fact]
+		public void AMailReportThatCannotBeSentIsLogged()
+		{
+			Log.LogDirectory = Path.Combine(Path.GetTempPath(), "winsorting-log-" + Path.GetRandomFileName());
+			// The test App.config turns the mail report on; nothing listens on its SMTP port.
+			ExceptionManager.SendEmail("PC客户端异常来了", "<br/>异常消息：scale port closed");
+			string text = File.ReadAllText(Directory.GetFiles(Log.LogDirectory)[0]);
+			Assert.Contains("[ERROR] <br/>异常消息：scale port closed | PC客户端异常来了", text);
 		}
 	}
 }

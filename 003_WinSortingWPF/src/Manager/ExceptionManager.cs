@@ -196,17 +196,19 @@ namespace WinSorting.WPF.Manager
         /// <param name="msg">邮件内容</param>
         public static void SendEmail(string subject, string msg)
         {
-            // When mail is turned off, the report goes to the error log instead, and any logging
-            // failure is discarded so that branch never throws.
+            // When mail is turned off or can't be sent, the report goes to the error log instead,
+            // and any logging failure is discarded so this method never throws.
             if (GetIsSendExceptionEmail())
             {
-                MailHelper.Send(subject, msg);
-            }
-            else
-            {
-                try { Log.Write(Log.LogType.ERROR, msg, subject, ""); }
+                try
+                {
+                    MailHelper.Send(subject, msg);
+                    return;
+                }
                 catch {; }
             }
+            try { Log.Write(Log.LogType.ERROR, msg, subject, ""); }
+            catch {; }
         }
 
 
