@@ -1,9 +1,11 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using WinSorting.WPF.ViewModels;
 using Xunit;
 using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.BaseBusiness;
+using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Models.JsonModels.System;
 using ZensaLix.Models.LocalModels.BusinessFramework;
 
@@ -44,6 +46,19 @@ namespace WinSorting.Tests
 			var saved = BusinessFactory.GetInstance().GetAppConfigService().GetWeightModeSettingInfo();
 			Assert.Equal(new[] { "越秀", "单击取重", "COM7" }, new[] { saved.SelectedScaleType, saved.SelectedClickMode, saved.ComName });
 			Assert.True(saved.Precision2);
+		}
+
+		[Fact]
+		public void ShownWeightIsInThePickedUnit()
+		{
+			// What TableWeightUnitChoose saves when 公斤(kg) is picked from the default units; with IsUnit0
+			// the scale's 1 kg comes in as 2.00.
+			var config = BusinessFactory.GetInstance().GetAppConfigService();
+			var setting = config.GetWeightModeSettingInfo();
+			setting.IsUnit0 = true;
+			setting.WeightUnitKVs = new ObservableCollection<WeightUnitKV> { new WeightUnitKV { Unit = "公斤(kg)", Factor = 1, IsSelected = true }, new WeightUnitKV { Unit = "斤", Factor = 0.5 } };
+			config.SaveWeightModeSettingInfo(setting);
+			Assert.Equal(Tuple.Create("1.00", "公斤(kg)"), AppConfigService.GetShowConvertedWeightAndUnit("2.00"));
 		}
 
 		[Fact]

@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using ZensaLix.BusinessFramework.BaseBusiness;
 using ZensaLix.Models.Interfaces.BusinessFramework;
 using ZensaLix.Models.JsonModels.System;
@@ -39,12 +40,18 @@ namespace ZensaLix.BusinessFramework.Services
         }
 
         /// <summary>
-        /// 称重显示：重量原样返回，单位取当前称重设置的单位名
+        /// 称重显示：换算成选中的计量单位（1 单位 = Factor 公斤），小数位数同传入的重量；
+        /// 传入的重量在 IsUnit0 时为斤，否则为公斤。没有选中单位时重量原样返回，单位取单位名
         /// </summary>
         public static Tuple<string, string> GetShowConvertedWeightAndUnit(string weight)
         {
             var setting = ContextService.GlobalContext.WeightModeSetting ?? LocalConfigService.GetWeightModeSettingInfo();
-            return Tuple.Create(weight, setting.UnitName);
+            var picked = setting.WeightUnitKVs?.FirstOrDefault(p => p.IsSelected && p.Factor > 0);
+            if (picked == null || !decimal.TryParse(weight, out decimal value))
+                return Tuple.Create(weight, setting.UnitName);
+            decimal kg = setting.IsUnit0 ? value / 2 : value;
+            int places = (decimal.GetBits(value)[3] >> 16) & 0xFF;
+            return Tuple.Create((kg / (decimal)picked.Factor.Value).ToString("F" + places), picked.Unit);
         }
 
         public LoginReq GetUserInfo() => LocalConfigService.GetUserInfo();
