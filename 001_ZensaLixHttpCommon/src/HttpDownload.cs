@@ -136,11 +136,6 @@ namespace ZensaLix.HttpCommon
         {
             if (BCheck && !Check())
             {
-                if(OnDataComplete != null)
-                {
-                    OnDataComplete(false, "停止http链接", null);
-                }
-
                 WorkState = WorkState.Complete;
                 fileInfo = null;
                 return false;
@@ -172,9 +167,9 @@ namespace ZensaLix.HttpCommon
         /// </summary>
         void AsynDownload(HttpWebRequest request, FileInfo fileInfo)
         {
+            FileStream fileStream = null;
             try
             {
-                FileStream fileStream = null;
                 // A temp file held by another handle stops the job before any request is sent.
                 if (FileUtils.IsEmploy(LocalUrl))
                 {
@@ -198,7 +193,7 @@ namespace ZensaLix.HttpCommon
                     {
                         // Example: a 1,000-byte partial file sends "Range: bytes=1000-", so the
                         // server returns only the remaining bytes.
-                        request.AddRange((int)localLen);
+                        request.AddRange(localLen);
                         // A freshly opened stream sits at position 0, so seeking from Current
                         // lands at the end of the existing bytes and new data is appended.
                         fileStream.Seek(localLen, SeekOrigin.Current);
@@ -267,24 +262,28 @@ namespace ZensaLix.HttpCommon
                     }
                 }
 
+                // Stripping ".tmp" gives the final path, and the temp file is renamed to it
+                // unless a file already sits there. The success message is the response length
+                // as invariant text.
+                if (LocalUrl.EndsWith(TmpName))
+                {
+                    LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - TmpName.Length);
+                }
+                if (!File.Exists(LocalUrl))
+                {
+                    fileInfo.MoveTo(LocalUrl);
+                }
                 if (OnDataComplete != null)
                 {
-                    // Stripping ".tmp" gives the final path, and the temp file is renamed to it
-                    // unless a file already sits there. The success message is the response length
-                    // as invariant text.
-                    if (LocalUrl.EndsWith(TmpName))
-                    {
-                        LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - TmpName.Length);
-                    }
-                    if (!File.Exists(LocalUrl))
-                    {
-                        fileInfo.MoveTo(LocalUrl);
-                    }
                     OnDataComplete(true, contentLength.ToString(CultureInfo.InvariantCulture), null);
                 }
             }
             catch (Exception ex)
             {
+                if (fileStream != null)
+                {
+                    fileStream.Dispose();
+                }
                 // Restores LocalUrl to the final path before reporting and logging; the partial
                 // temp file stays on disk.
                 if (LocalUrl.EndsWith(TmpName))
@@ -382,9 +381,9 @@ namespace ZensaLix.HttpCommon
                 SetHttpInfo(ref request);
             }
             request.ContentLength = 0;
+            FileStream fileStream = null;
             try
             {
-                FileStream fileStream = null;
                 if (File.Exists(LocalUrl))
                 {
                     // 设置参数
@@ -392,7 +391,7 @@ namespace ZensaLix.HttpCommon
                     long localLen = fileStream.Length;
                     if (localLen > 0) // 不重新下载
                     {
-                        request.AddRange((int)localLen);
+                        request.AddRange(localLen);
                         fileStream.Seek(localLen, SeekOrigin.Current);
                     }
                 }
@@ -440,6 +439,10 @@ namespace ZensaLix.HttpCommon
             }
             catch (Exception ex1)
             {
+                if (fileStream != null)
+                {
+                    fileStream.Dispose();
+                }
                 retVal = "error";
                 ex = ex1;
                 Log.Write(Log.LogType.Info, "下载失败", "localUrl:" + LocalUrl + "  serurl:" + ServerUrl + "   " + ex1, "HttpDownload.DoWork");
@@ -467,6 +470,7 @@ namespace ZensaLix.HttpCommon
             var request = WebRequest.Create(ServerUrl) as HttpWebRequest;
             SetHttpInfo(ref request);
             request.ContentLength = 0;
+            FileStream fileStream = null;
             try
             {
                 using (var response = request.GetResponse() as HttpWebResponse)
@@ -480,7 +484,7 @@ namespace ZensaLix.HttpCommon
                         //Get response
                         using (Stream requestStream = response.GetResponseStream())
                         {
-                            var fileStream = new FileStream(LocalUrl, FileMode.Create);
+                            fileStream = new FileStream(LocalUrl, FileMode.Create);
 
                             long readLength = 0;
                             var data = new byte[FileBuffSize];
@@ -491,6 +495,7 @@ namespace ZensaLix.HttpCommon
                                 if (BCutHttp)
                                 {
                                     request.Abort();
+                                    fileStream.Dispose();
 
                                     WorkState = WorkState.Complete;
                                     return;
@@ -522,6 +527,10 @@ namespace ZensaLix.HttpCommon
             }
             catch (Exception ex)
             {
+                if (fileStream != null)
+                {
+                    fileStream.Dispose();
+                }
                 Log.Write(Log.LogType.Info, "下载失败", "localUrl:" + LocalUrl + "  serurl:" + ServerUrl + "   " + ex, "HttpDownload.DoWork");
             }
 
