@@ -120,12 +120,15 @@ namespace ZensaLix.HttpCommon
             string retValue = null;
             Exception retError = null;
             bool bSuccess = false;
+            bool bNotified = false;
             //request
             try
             {
                 //Post
-                Stream newStream = request.GetRequestStream();
-                newStream.Write(_postData, 0, _postData.Length);
+                using (Stream newStream = request.GetRequestStream())
+                {
+                    newStream.Write(_postData, 0, _postData.Length);
+                }
                 // Cancellation is checked only once, after the body is written and before the
                 // response is requested, and it aborts the request.
                 if (BCutHttp)
@@ -138,6 +141,7 @@ namespace ZensaLix.HttpCommon
                     }
 
                     WorkState = WorkState.Complete;
+                    bNotified = true;
                     return;
                 }
 
@@ -182,7 +186,7 @@ namespace ZensaLix.HttpCommon
             {
                 // The finally block ensures the callback runs and the state becomes Complete after
                 // both success and failure.
-                if (OnDataComplete != null)
+                if (!bNotified && OnDataComplete != null)
                 {
                     OnDataComplete(bSuccess, retValue, retError);
                 }
@@ -218,8 +222,10 @@ namespace ZensaLix.HttpCommon
 
             try
             {
-                Stream newStream = request.GetRequestStream();
-                newStream.Write(_postData, 0, _postData.Length);
+                using (Stream newStream = request.GetRequestStream())
+                {
+                    newStream.Write(_postData, 0, _postData.Length);
+                }
 
                 //Response
                 using (var response = (request.GetResponse() as HttpWebResponse))
