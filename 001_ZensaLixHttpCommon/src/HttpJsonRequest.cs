@@ -76,7 +76,7 @@ namespace ZensaLix.HttpCommon
             int state = 0;
             string code = "";
             // A new id is made for each attempt; it becomes the traceid header only if the
-            // caller's collection has none, and it is always used in the log entry.
+            // caller's collection has none, otherwise the caller's traceid is used in the log entry.
             string traceid = Guid.NewGuid().ToString("N");
             string stackTrace = "";
             var request = WebRequest.Create(url) as HttpWebRequest;
@@ -89,8 +89,8 @@ namespace ZensaLix.HttpCommon
                 if (request != null)
                 {
 
-                    // The caller's collection is changed in place: Content-Type is removed from
-                    // it, and the trace headers are added when absent.
+                    // The caller's collection is changed in place: Content-Type is taken out of
+                    // it for the request and put back, and the trace headers are added when absent.
                     if (webheader != null)
                     {
                         string domain = null;
@@ -101,6 +101,8 @@ namespace ZensaLix.HttpCommon
                         webheader.Remove(HttpRequestHeader.ContentType);
                         if (!webheader.AllKeys.Contains("traceid"))
                             webheader.Add("traceid", traceid);
+                        else
+                            traceid = webheader["traceid"];
                         if (!webheader.AllKeys.Contains("terminal_trace_id"))
                             webheader.Add("terminal_trace_id", "15");
 
@@ -110,6 +112,8 @@ namespace ZensaLix.HttpCommon
                         }
                         request.Headers = webheader;
                         request.ContentType = keyToDeleted;
+                        if (keyToDeleted != null)
+                            webheader[HttpRequestHeader.ContentType] = keyToDeleted;
                         if (domain != null)
                         {
                             request.Host = domain;
@@ -154,7 +158,7 @@ namespace ZensaLix.HttpCommon
                         if (!response.GetResponseStream().CanRead)
                         {
                             xBussinessTime = "";
-                            retValue = "{\"status\":0,\"message\":\"服务器连接失败，请检查网络是否正常！\"";
+                            retValue = "{\"status\":0,\"message\":\"服务器连接失败，请检查网络是否正常！\"}";
                             state = (int)response.StatusCode;
                             Log.Write(Log.LogType.Info, "流不可读 StatusCode:" + state + "StatusDescription :" + response.StatusDescription, "", "");
                         }
@@ -184,7 +188,7 @@ namespace ZensaLix.HttpCommon
                 // On failure the business time falls back to the local clock in invariant format,
                 // and the exception message is embedded in a status-0 JSON string.
                 xBussinessTime = DateTime.Now.ToString(CultureInfo.InvariantCulture);
-                retValue = "{\"status\":0,\"message\":\"" + e.Message + "\"}";
+                retValue = "{\"status\":0,\"message\":\"" + e.Message.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"}";
             }
             watch.Stop();
             // For logging, success means the reply starts exactly with {"status":1.
