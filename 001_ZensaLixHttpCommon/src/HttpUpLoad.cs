@@ -309,6 +309,7 @@ namespace ZensaLix.HttpCommon
                         // the partly sent body.
                         if (BCutHttp)
                         {
+                            fileStream.Close();
                             request.Abort();
                             if (OnDataComplete != null)
                                 OnDataComplete.Invoke(false, @"{""serverResult"":{""resultCode"":""-1"",""resultMessage"":""停止http链接""}}", null);
