@@ -81,6 +81,7 @@ namespace ZensaLix.HttpCommon
             string returnMsg = null;
             Exception exception = null;
             var isSuccess = false;
+            var reported = false;
             try
             {
                 // Cancellation is checked only once, before the request is sent.
@@ -89,6 +90,7 @@ namespace ZensaLix.HttpCommon
                     request.Abort();
                     if (OnDataComplete != null)
                         OnDataComplete.Invoke(false, "停止http链接", null);
+                    reported = true;
                     WorkState = WorkState.Complete;
                     return;
                 }
@@ -116,7 +118,7 @@ namespace ZensaLix.HttpCommon
             {
                 // Runs whether the request succeeded or threw, reporting isSuccess with either the
                 // body or the fixed failure text.
-                if (OnDataComplete != null)
+                if (!reported && OnDataComplete != null)
                     OnDataComplete.Invoke(isSuccess, returnMsg, exception);
                 WorkState = WorkState.Complete;
             }
