@@ -81,9 +81,9 @@ namespace ZensaLix.HttpCommon
             // The request carries no body.
             request.ContentLength = 0;
 
+            FileStream fobj = null;
             try
             {
-                FileStream fobj = null;
                 long ct = 0;
                 // Resume case: the existing temp file's length is the offset. A 3000-byte temp
                 // file sends a Range header asking for bytes from 3000 onward and appends at
@@ -112,7 +112,9 @@ namespace ZensaLix.HttpCommon
                     using (var responseStream = response.GetResponseStream())
                     {
                         // IsEmploy is checked again on the temp path after the response arrives; a
-                        // true result ends the run with the stop message.
+                        // true result ends the run with the stop message. The own stream is released
+                        // for the check and reopened at the file's end afterwards.
+                        fobj.Dispose();
                         if (FileUtils.IsEmploy(LocalUrl))
                         {
                             if (OnDataComplete != null)
@@ -120,6 +122,8 @@ namespace ZensaLix.HttpCommon
                             WorkState = WorkState.Complete;
                             return;
                         }
+                        fobj = File.OpenWrite(LocalUrl);
+                        fobj.Seek(0, SeekOrigin.End);
 
                         long sz = 0;
                         var bytes = new byte[FileBuffSize];
@@ -132,6 +136,8 @@ namespace ZensaLix.HttpCommon
                                 request.Abort();
                                 responseStream.Dispose();
                                 fobj.Dispose();
+                                if (LocalUrl.EndsWith(".tmp"))
+                                    LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - ".tmp".Length);
                                 if (OnDataComplete != null)
                                     OnDataComplete.Invoke(false, "停止http链接", null);
                                 WorkState = WorkState.Complete;
@@ -155,16 +161,15 @@ namespace ZensaLix.HttpCommon
                         fobj.Close();
                     }
                 }
-                // The suffix strip and the move sit inside this handler check.
+                if (LocalUrl.EndsWith(".tmp"))
+                    LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - ".tmp".Length);
+
+                // The temp file is moved only when nothing exists at the final path yet.
+                if (!File.Exists(LocalUrl))
+                    finfo.MoveTo(LocalUrl);
+
                 if (OnDataComplete != null)
                 {
-                    if (LocalUrl.EndsWith(".tmp"))
-                        LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - ".tmp".Length);
-
-                    // The temp file is moved only when nothing exists at the final path yet.
-                    if (!File.Exists(LocalUrl))
-                        finfo.MoveTo(LocalUrl);
-
                     // The success message is the response length as invariant text, for example
                     // "4000".
                     OnDataComplete.Invoke(true, ct.ToString(CultureInfo.InvariantCulture), null);
@@ -172,6 +177,8 @@ namespace ZensaLix.HttpCommon
             }
             catch (Exception ex)
             {
+                if (fobj != null)
+                    fobj.Dispose();
                 // Restores the original LocalUrl so a later run derives the same temp path instead
                 // of adding a second suffix; the partial temp file is kept for resuming.
                 if (LocalUrl.EndsWith(".tmp"))
@@ -262,6 +269,7 @@ namespace ZensaLix.HttpCommon
             }
             catch (Exception ex1)
             {
+                fobj.Dispose();
                 // Restores the original LocalUrl, as DoWork does on failure.
                 if (LocalUrl.EndsWith(".tmp"))
                     LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - ".tmp".Length);
