@@ -203,6 +203,8 @@ namespace ZensaLix.Models.JsonModels.Sort
             {
                 _total_status = value;
                 RaisePropertyChanged();
+                RaisePropertyChanged(nameof(total_status_str));
+                RaisePropertyChanged(nameof(SortingStatus));
             }
         }
 
