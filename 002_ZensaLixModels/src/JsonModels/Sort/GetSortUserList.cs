@@ -160,6 +160,8 @@ namespace ZensaLix.Models.JsonModels.Sort
             {
                 _total_status = value;
                 RaisePropertyChanged();
+                RaisePropertyChanged(nameof(total_status_str));
+                RaisePropertyChanged(nameof(SortingStatus));
             }
         }
 
