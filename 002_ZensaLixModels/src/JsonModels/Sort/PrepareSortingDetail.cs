@@ -2,7 +2,7 @@
  * Fetches the packing log for one id by GET, and the reply wraps the entries under logs. Each
  * entry's detail derives a per-portion size by dividing package_num by num. For example,
  * package_num "10" and num "4" read as "2.5/份X4份". If num is zero, missing or unparseable, the
- * divisor becomes 0 and reading detail throws DivideByZeroException.
+ * divisor becomes 0 and detail shows 0 as the per-portion size.
  */
 using ZensaLix.AiMVVM.Model;
 using ZensaLix.Models.Attributes.Portal;
@@ -75,7 +75,7 @@ namespace ZensaLix.Models.JsonModels.Sort
         /// <summary>
         /// 份数
         /// </summary>
-        public string detail => $"{ToDecimal(package_num)/ ToDecimal(num)}/份X{num}份";
+        public string detail => $"{(ToDecimal(num) == 0 ? 0 : ToDecimal(package_num)/ ToDecimal(num))}/份X{num}份";
 
         /// <summary>
         /// string转decimal
