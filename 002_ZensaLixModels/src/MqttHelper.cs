@@ -77,6 +77,7 @@ namespace ZensaLix.Models
         private static void Mc_Connected(object sender, EventArgs e)
         {
             mc.SubscribeAsync(CommonSettings.Instance.MqttConfig.topic + "/" + update_code);
+            mc.Received -= Mc_Received;
             mc.Received += Mc_Received;
         }
     }
