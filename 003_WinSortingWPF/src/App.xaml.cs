@@ -93,7 +93,14 @@ namespace WinSorting.WPF
                 {
                     if (p.Id != System.Diagnostics.Process.GetCurrentProcess().Id)
                     {
-                        p.Kill();
+                        try
+                        {
+                            p.Kill();
+                        }
+                        catch (Exception exc)
+                        {
+                            Log.Write(Log.LogType.INFO, "结束进程失败", exc.ToString());
+                        }
                     }
                 }
             }
@@ -128,13 +135,14 @@ namespace WinSorting.WPF
                         catch (Exception exc)
                         {
                             // Extraction errors are logged and the archive is kept. Errors opening
-                            // the archive are caught below and ignored, and startup continues.
+                            // the archive are caught below and logged, and startup continues.
                             Log.Write(Log.LogType.INFO, "升级升级文件解压失败-----------文件路径：", exc.ToString());
                         }
                     }
                 }
-                catch
+                catch (Exception exc)
                 {
+                    Log.Write(Log.LogType.INFO, "升级文件打开失败", exc.ToString());
                 }
             }
 
