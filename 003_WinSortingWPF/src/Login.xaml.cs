@@ -95,8 +95,9 @@ namespace WinSorting.WPF
             StringBuilder sb = new StringBuilder();
             // Queries WMI Win32_Keyboard and returns each keyboard's Name, followed by a blank
             // line.
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Keyboard");
-            foreach (ManagementObject share in searcher.Get())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Keyboard"))
+            using (ManagementObjectCollection shares = searcher.Get())
+            foreach (ManagementObject share in shares)
             {
                 sb.AppendLine(Convert.ToString(share["Name"]));
                 sb.AppendLine("");
