@@ -507,13 +507,13 @@ namespace WinSorting.WPF
         {
             // Keeps bytes across chunks in bytesBuffer: byte 83 starts a new frame, and byte 10 or
             // 13 ends one, after which up to 8 bytes from offset 6 are decoded with spaces
-            // removed. A chunk that ends no frame returns "0", which the caller parses and sends
-            // as a zero reading; a decoding error returns an empty string.
+            // removed. A chunk that ends no frame returns an empty string, so the caller sends
+            // nothing; a decoding error also returns an empty string.
             try
             {
                 var input = e.DataReceived;
                 var valueBytes = System.Text.Encoding.Default.GetBytes(input).ToList();
-                var text = "0";
+                var text = "";
                 foreach (var value in valueBytes)
                 {
                     if (value == 83)
@@ -566,12 +566,12 @@ namespace WinSorting.WPF
         {
             // Uses the same buffering as ParseWeightinfinite1 with different framing: byte 1
             // starts a frame, byte 3 or 4 ends it, and up to 7 bytes from offset 3 are taken with
-            // spaces removed. A chunk that ends no frame returns "0".
+            // spaces removed. A chunk that ends no frame returns an empty string.
             try
             {
                 var input = e.DataReceived;
                 var valueBytes = System.Text.Encoding.Default.GetBytes(input).ToList();
-                var text = "0";
+                var text = "";
                 foreach (var value in valueBytes)
                 {
                     if (value == (byte)1)
@@ -625,8 +625,8 @@ namespace WinSorting.WPF
         private string ParseWeightinf智崎(DataReceivedEventArgs e)
         {
             // Byte 1 starts a frame in bytesBuffer and byte 28 ends it; up to 7 bytes from offset
-            // 14 are decoded and trimmed. Unlike the other buffered parsers, this one returns null
-            // when no frame ends in the chunk, so the caller sends nothing rather than a zero.
+            // 14 are decoded and trimmed. Like the other buffered parsers, this one sends nothing
+            // when no frame ends in the chunk, though it returns null rather than an empty string.
             try
             {
                 var input = e.DataReceived;
@@ -659,12 +659,12 @@ namespace WinSorting.WPF
         private string ParseWeightinf青松柏1(DataReceivedEventArgs e)
         {
             // Byte 1 starts a frame in bytesBuffer and byte 0 or 16 ends it; up to 7 bytes from
-            // offset 3 are decoded and trimmed. A chunk that ends no frame returns "0".
+            // offset 3 are decoded and trimmed. A chunk that ends no frame returns an empty string.
             try
             {
                 var input = e.DataReceived;
                 var valueBytes = System.Text.Encoding.Default.GetBytes(input).ToList();
-                var text = "0";
+                var text = "";
                 foreach (var value in valueBytes)
                 {
                     if (value == (byte)1)
