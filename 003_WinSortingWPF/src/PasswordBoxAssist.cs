@@ -24,15 +24,15 @@ namespace WinSorting.WPF
 
 
         /// <summary>
-        /// Defaults to an empty string, so the callback, which attaches the PasswordChanged
-        /// handler, first runs only when the bound value changes from empty.
+        /// Defaults to null, so the callback, which attaches the PasswordChanged handler, runs as
+        /// soon as a binding supplies a string, even an empty one.
         /// </summary>
         public static readonly DependencyProperty BoundPassword =
             DependencyProperty.RegisterAttached(
                 "BoundPassword",
                 typeof(string),
                 typeof(PasswordBoxAssist),
-                new PropertyMetadata(string.Empty, OnBoundPasswordChanged));
+                new PropertyMetadata(null, OnBoundPasswordChanged));
 
         private static readonly DependencyProperty UpdatingPassword =
             DependencyProperty.RegisterAttached(
