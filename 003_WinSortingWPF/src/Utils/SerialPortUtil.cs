@@ -168,6 +168,7 @@ namespace WinSorting.WPF.Utils
                                 // If opening or initialising fails, the previous port is restored
                                 // before the exception is rethrown, so the polling thread keeps
                                 // working.
+                                ads_port.Close();
                                 ads_port = oldPort;
                                 throw ex;
                             }
@@ -372,7 +373,14 @@ namespace WinSorting.WPF.Utils
             {
                 // The loop never ends and has no pause of its own; each pass is paced by the 30 ms
                 // wait inside ExecWithResponse while a port is open.
-                result = ExecWithResponse(cmd_get_weight);
+                try
+                {
+                    result = ExecWithResponse(cmd_get_weight);
+                }
+                catch
+                {
+                    result = null;
+                }
                 if (result != null)
                 {
                     try
