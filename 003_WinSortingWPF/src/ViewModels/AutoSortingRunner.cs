@@ -16,6 +16,7 @@ using ZensaLix.BusinessFramework;
 using ZensaLix.BusinessFramework.Services;
 using ZensaLix.Utils;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using System.Timers;
 
 namespace WinSorting.WPF.ViewModels
@@ -62,6 +63,7 @@ namespace WinSorting.WPF.ViewModels
             CurrentSortingAndPrintTiming = SortingAndPrintTiming;
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void Reset()
         {
             MatchedItem = null;
@@ -71,6 +73,7 @@ namespace WinSorting.WPF.ViewModels
             StopSortingAndPrintTiming();
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void WeightChanged(decimal weight)
         {
             if (!IsRunning)
@@ -85,6 +88,7 @@ namespace WinSorting.WPF.ViewModels
                 CurrentWeight = 0;
                 MatchedItemChanged?.Invoke(this, MatchedItem);
                 stopwatch?.Reset();
+                StopSortingAndPrintTiming();
                 return;
             }
 
@@ -167,26 +171,31 @@ namespace WinSorting.WPF.ViewModels
         /// <param name="e"></param>
         private void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            if (!IsRunning)
-                return;
-
-            // 计时结束
-            if (CurrentSortingAndPrintTiming == 0)
+            CommodityDetail item;
+            lock (this)
             {
-                // The timer is stopped before the event is raised, so the handler is not called
-                // again on later ticks.
-                timer.Stop();
+                if (!IsRunning || !timer.Enabled)
+                    return;
 
-                // 调用分拣打印接口
-                SortingAndPrint?.Invoke(this, MatchedItem);
+                // 计时结束
+                if (CurrentSortingAndPrintTiming == 0)
+                {
+                    // The timer is stopped before the event is raised, so the handler is not called
+                    // again on later ticks.
+                    timer.Stop();
+                    item = MatchedItem;
+                }
+                else
+                {
+                    CurrentSortingAndPrintTiming--;
+                    if (CurrentSortingAndPrintTiming < 0)
+                        CurrentSortingAndPrintTiming = 0;
+                    return;
+                }
+            }
 
-            }
-            else
-            {
-                CurrentSortingAndPrintTiming--;
-                if (CurrentSortingAndPrintTiming < 0)
-                    CurrentSortingAndPrintTiming = 0;
-            }
+            // 调用分拣打印接口
+            SortingAndPrint?.Invoke(this, item);
         }
         private void StartSortingAndPrintTiming()
         {
