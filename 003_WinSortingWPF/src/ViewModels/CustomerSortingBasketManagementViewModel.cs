@@ -329,15 +329,15 @@ namespace WinSorting.WPF.ViewModels
                 if (BusinessFactory.GetInstance().GetJsonDataService<DeleteUserBasketReq, RespBase>().GetJsonData(req,
                     out resp, out msg, true, "application/x-www-form-urlencoded", 0) && null != resp)
                 {
+                    // GetCommodityList, with its blocking request, runs directly on the worker
+                    // rather than inside the delegate passed to DispatcherUtils.Invoke.
+                    // completed follows only after a successful delete.
+                    GetCommodityList();
                     DispatcherUtils.Invoke(() => {
                         if (null == resp)
                         {
                             return;
                         }
-                        // GetCommodityList, with its blocking request, runs inside the delegate
-                        // passed to DispatcherUtils.Invoke rather than directly on the worker.
-                        // completed follows only after a successful delete.
-                        GetCommodityList();
                         completed?.Invoke();
                     });
 
@@ -449,17 +449,18 @@ namespace WinSorting.WPF.ViewModels
                 if (BusinessFactory.GetInstance().GetJsonDataService<ExchangeUserBasketReq, RespBase>().GetJsonData(req,
                     out resp, out msg, true, "application/x-www-form-urlencoded", 0) && null != resp)
                 {
+                    GetCommodityList();
+                    // When a source basket is given, its detail is reloaded at page 1, so
+                    // Detail then shows the source basket whatever page was shown before.
+                    if (sourceBasketId != null)
+                    {
+                        CurrentPage = 1;
+                        GetCommodityDetail(sourceBasketId, 1);
+                    }
                     DispatcherUtils.Invoke(() => {
                         if (null == resp)
                         {
                             return;
-                        }
-                        GetCommodityList();
-                        // When a source basket is given, its detail is reloaded at page 1, so
-                        // Detail then shows the source basket whatever page was shown before.
-                        if (sourceBasketId != null)
-                        {
-                            GetCommodityDetail(sourceBasketId, 1);
                         }
 
                         completed?.Invoke();
@@ -507,15 +508,16 @@ namespace WinSorting.WPF.ViewModels
                 if (BusinessFactory.GetInstance().GetJsonDataService<RemoveUserBasketReq, RespBase>().GetJsonData(req,
                     out resp, out msg, true, "application/x-www-form-urlencoded", 0) && null != resp)
                 {
+                    GetCommodityList();
+                    // Detail still holds the same basket here, since GetCommodityList does not
+                    // touch it; the reload returns to page 1.
+                    CurrentPage = 1;
+                    GetCommodityDetail(Detail.user_basket_id, 1);
                     DispatcherUtils.Invoke(() => {
                         if (null == resp)
                         {
                             return;
                         }
-                        GetCommodityList();
-                        // Detail still holds the same basket here, since GetCommodityList does not
-                        // touch it; the reload returns to page 1.
-                        GetCommodityDetail(Detail.user_basket_id, 1);
                         completed?.Invoke();
                     });
 
