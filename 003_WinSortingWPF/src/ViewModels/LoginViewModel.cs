@@ -412,7 +412,7 @@ namespace WinSorting.WPF.ViewModels
                         BusinessFactory.GetInstance().GetAppConfigService().SaveUserInfo("" , "");
                     }
                 }
-                loginCompleted?.Invoke(e.Result?.ToString());
+                loginCompleted?.Invoke(e.Error != null ? e.Error.Message : e.Result?.ToString());
             };
             instance.RunWorkerAsync();
         }
