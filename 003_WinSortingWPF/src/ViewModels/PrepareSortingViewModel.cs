@@ -482,10 +482,10 @@ namespace WinSorting.WPF.ViewModels
                 if (BusinessFactory.GetInstance().GetJsonDataService<PrepareSortingPackageSubmitReq, PrepareSortingPackageSubmitResp>().GetJsonData(req, out resp, out Message, true, "application/x-www-form-urlencoded", 0) && resp.message == null)
                 {
                     // Prints the label on the worker thread using the returned log id, the portion
-                    // count, the total quantity and the commodity id. It then starts a reload,
-                    // which turns ShowLoading on again.
+                    // count, the total quantity and the commodity id. A reload then starts once
+                    // the worker completes, which turns ShowLoading on again.
                     PrintService.PrintPackage(resp.data.log_id, req.package_num, sumQuantity.ToString(), SelectedPrepareCommodity.commodity_id);
-                    this.GetPrepareCommodityListAsync(null);
+                    e.Result = true;
                 }
                 else
                 {
@@ -500,6 +500,14 @@ namespace WinSorting.WPF.ViewModels
                 // Runs whether or not the submit succeeded.
                 finished?.Invoke();
                 this.ShowLoading = false;
+                if (e.Error != null)
+                {
+                    MsgBoxService.ShowMsg(e.Error.Message, "提示", ShowModes.OK);
+                }
+                else if (true.Equals(e.Result))
+                {
+                    this.GetPrepareCommodityListAsync(null);
+                }
             };
             bw.RunWorkerAsync();
         }
