@@ -593,6 +593,7 @@ namespace WinSorting.WPF.ViewModels
                     _sumBarHeight = new GridLength(0);
                 }
                 RaisePropertyChanged("SumVisibility");
+                RaisePropertyChanged("SumBarHeight");
             }
         }
 
@@ -1002,8 +1003,8 @@ namespace WinSorting.WPF.ViewModels
         }
 
         /// <summary>
-        /// Applies a loaded result. When it has no rows, nothing here changes: rows, totals, runner
-        /// items and stock text keep their current state.
+        /// Applies a loaded result. When it has no rows, the rows, totals and runner items are
+        /// emptied, and the stock text keeps its current state.
         /// </summary>
         private void AssignCommodityList(SortCommodityDetail sortCommodityDetail)
         {
@@ -1048,6 +1049,12 @@ namespace WinSorting.WPF.ViewModels
                     StockDisplayText = null;
                 }
 
+            }
+            else
+            {
+                CommodityList = new ObservableCollection<CommodityDetail>();
+                SumData = new SumData();
+                AutoSortingRunner.Items = CommodityList.ToList();
             }
         }
 
@@ -1364,8 +1371,8 @@ namespace WinSorting.WPF.ViewModels
                 }
 
                 // A resubmit of a row not marked NOT first requires isCanReset and then calls the
-                // reset service. If the reset fails, only its message is shown and the submit
-                // below still runs.
+                // reset service. If the reset fails, its message is shown and nothing is
+                // submitted.
                 if (resubmit && commodity.sort_status != ((int)GeneralYesNo.No).ToString("d"))
                 {
                     if (!commodity.isCanReset)
@@ -1387,6 +1394,7 @@ namespace WinSorting.WPF.ViewModels
                         {
                             CommonService.MsgBoxService.ShowMsg(msg, "提示", ShowModes.OnlyOK);
                         });
+                        return false;
                     }
                 }
 
