@@ -778,12 +778,13 @@ namespace WinSorting.WPF.ViewModels
             sortSubmitReq.amount = maount.ToString();
 
             // For kg-print commodities in this unit, the net amount is passed through
-            // ReplaceLastNumWithEven and written back to Amount, so the dialog and the later label
-            // use the submitted text. That write also reruns totals and the tolerance check.
+            // ReplaceLastNumWithEven and Amount is rewritten as that amount plus the basket weight,
+            // so the later net calculations give the submitted text. That write also reruns totals
+            // and the tolerance check.
             if (Commodity.is_kg_print == GeneralYesNo.Yes.ToString("d") && Commodity.unit == "斤")
             {
                 sortSubmitReq.amount = sortSubmitReq.amount.ReplaceLastNumWithEven();
-                Amount = sortSubmitReq.amount;
+                Amount = (decimal.Parse(sortSubmitReq.amount) + GetBasketWeight()).ToString();
             }
 
             if (BusinessFactory.GetInstance().GetJsonDataService<SortSubmitReq, SortSubmitResp>().GetJsonData(sortSubmitReq, out SortSubmitResp sortSubmitResp, out msg))
@@ -1125,7 +1126,7 @@ namespace WinSorting.WPF.ViewModels
             // "1.50" ends in 1.50 instead.
             if (IsMultiSort)
             {
-                if (printInfo != null)
+                if (printInfo?.data != null)
                 {
                     foreach (var printData in printInfo.data.PrintDataList)
                     {
