@@ -46,13 +46,14 @@ namespace WinSorting.WPF.Views
         {
            
             // Raised by buttons from the UserBasketTemplate resource. The clicked basket's detail
-            // is loaded for vm.CurrentPage, and the dialog opens after loading even when Detail
+            // is loaded from the first page, and the dialog opens after loading even when Detail
             // comes back null; in that case the barcode image keeps its previous source.
             var button = sender as Button;
             if (button != null)
             {
                 var line = button.Tag as UserBasket;
                 var vm = DataContext as CustomerSortingBasketManagementViewModel;
+                vm.CurrentPage = 1;
                 vm.GetCommodityDetailAsyn(line.user_basket_id,vm.CurrentPage, () => {
                     detailDialog.Visibility = Visibility.Visible;
                     if (vm.Detail != null)
