@@ -771,6 +771,12 @@ namespace WinSorting.WPF.Views
                 {
                     vm.ShowLoading = false;
 
+                    if (eArgs.Error != null)
+                    {
+                        MsgBoxService.ShowMsg(eArgs.Error.Message, "", ShowModes.Simple);
+                        return;
+                    }
+
                     // An empty or null id list ends with a "nothing to print" message.
                     if (ids == null || ids.Count == 0)
                     {
