@@ -88,7 +88,7 @@ namespace WinSorting.WPF.Views
             if (GlobalContext.CheckedCategoryOrCommodityList.Any())
             {
                 btnPrint.Text = "打印所选项";
-                btnOneKeySort.Content = "分拣所选项";
+                btnOneKeySort.Text = "分拣所选项";
             }
             else
             {
@@ -623,6 +623,11 @@ namespace WinSorting.WPF.Views
                 wk.RunWorkerCompleted += (s, eArgs) =>//打印需要的数据处理完成之后执行该函数
                 {// 隐藏加载条
                     vm.ShowLoading = false;//把页面加载需要显示的数据已经全部处理完成
+                    if (eArgs.Error != null)
+                    {
+                        MsgBoxService.ShowMsg(eArgs.Error.Message, "");
+                        return;
+                    }
                     // Null or empty data ends with a message; in that case neither the print nor
                     // the second loading phase runs.
                     if (printDatas == null || printDatas.Count == 0)//打印需要数据不存在
@@ -676,6 +681,10 @@ namespace WinSorting.WPF.Views
             wk.RunWorkerCompleted += (s, eArgs) =>
             {
                 vm.ShowLoading = false;//隐藏加载条,把页面加载需要显示的数据已经全部处理完成
+                if (eArgs.Error != null)
+                {
+                    MsgBoxService.ShowMsg(eArgs.Error.Message, "");
+                }
             };
             wk.RunWorkerAsync();
         }
