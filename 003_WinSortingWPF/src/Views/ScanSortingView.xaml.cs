@@ -130,14 +130,14 @@ namespace WinSorting.WPF.Views
         }
         /// <summary>
         /// Preview runs before the box takes the input, so the query is built as the current text
-        /// plus the new characters, e.g. "ap" then "p" gives "app".
+        /// with the new characters in place of the selection at the caret, e.g. "ap" then "p" gives "app".
         /// </summary>
         private void txtCustomerName_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             this.autoPanel.Visibility = Visibility.Visible;
             if (vm != null)
             {
-                string searchText = this.tbSearch.Text + e.Text;
+                string searchText = (this.tbSearch.Text ?? string.Empty).Remove(this.tbSearch.SelectionStart, this.tbSearch.SelectionLength).Insert(this.tbSearch.SelectionStart, e.Text);
                 vm.GetCommodityListAsync(searchText);
             }
         }
