@@ -437,7 +437,7 @@ namespace WinSorting.WPF.Views
             // UpdateLayout makes the ListBox generate the container for the new selection before
             // it is looked up for focusing.
             lbCustomers.UpdateLayout();
-            ((ListBoxItem)lbCustomers.ItemContainerGenerator.ContainerFromItem(lbCustomers.SelectedItem)).Focus();
+            (lbCustomers.ItemContainerGenerator.ContainerFromItem(lbCustomers.SelectedItem) as ListBoxItem)?.Focus();
         }
 
         /// <summary>
@@ -743,6 +743,11 @@ namespace WinSorting.WPF.Views
                 {
                     // 隐藏进度条
                     vm.ShowLoading = false;
+                    if (eArgs.Error != null)
+                    {
+                        MsgBoxService.ShowMsg(eArgs.Error.Message, "", ShowModes.OK);
+                        return;
+                    }
                     // 检查是否有单据需要打印
                     if (result == null || result.Count == 0)
                     {
