@@ -148,9 +148,13 @@ namespace WinSorting.WPF.Views
             {
                 if (this.IsVisible)
                 {
-                    // Reloads filtered by the box's current Text on each typed character.
-                    var v = this.txtCustomerName.Text;
-                    vm.GetPrepareCommodityListAsync(v);
+                    // Reloads filtered by the box's Text on each typed character, once that character is in Text.
+                    var model = vm;
+                    this.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        var v = this.txtCustomerName.Text;
+                        model.GetPrepareCommodityListAsync(v);
+                    }));
                 }
             }
         }
