@@ -2,8 +2,8 @@
  * Shows placeholder text over a control while it is empty by adding and removing an adorner that
  * draws the text. Setting the Watermask attached property hooks Loaded on any control. For a
  * TextBox or ComboBox it also hooks LostFocus to show the banner, GotFocus to remove it, and
- * IsVisibleChanged to do either. Each handler acts only while ShouldShowCueBanner says the control
- * is empty. Watermask, FontSize and Foreground are read when an adorner is created, so later
+ * IsVisibleChanged to do either, and TextChanged removes it once text arrives. The other handlers act
+ * only while ShouldShowCueBanner says the control is empty. Watermask, FontSize and Foreground are read when an adorner is created, so later
  * changes affect only later showings.
  */
 using ZensaLix.UIResources.Controls;
@@ -37,17 +37,23 @@ namespace ZensaLix.UIResources.AttachedBehavior
             // The target must be a Control; setting Watermask on any other element makes this cast
             // throw InvalidCastException.
             var control = (Control)d;
+            control.Loaded -= Control_Loaded;
             control.Loaded += Control_Loaded;
 
             // Other controls get only the Loaded hook, so focus and visibility changes never
             // remove their banner.
             if (d is ComboBox || d is TextBox)
             {
+                control.GotFocus -= Control_GotFocus;
                 control.GotFocus += Control_GotFocus;
                 // LostFocus reuses the Loaded handler, so leaving an empty box puts the banner
                 // back.
+                control.LostFocus -= Control_Loaded;
                 control.LostFocus += Control_Loaded;
+                control.IsVisibleChanged -= Control_IsVisibleChanged;
                 control.IsVisibleChanged += Control_IsVisibleChanged;
+                control.RemoveHandler(TextBoxBase.TextChangedEvent, new TextChangedEventHandler(Control_TextChanged));
+                control.AddHandler(TextBoxBase.TextChangedEvent, new TextChangedEventHandler(Control_TextChanged));
             }
         }
 
@@ -102,6 +108,14 @@ namespace ZensaLix.UIResources.AttachedBehavior
             if (control.IsVisible)
                 ShowWatermask(control);
             else
+                RemoveWatermask(control);
+        }
+
+        private static void Control_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            var control = (Control)sender;
+
+            if (!ShouldShowCueBanner(control))
                 RemoveWatermask(control);
         }
 
