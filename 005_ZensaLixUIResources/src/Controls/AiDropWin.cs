@@ -190,6 +190,12 @@ namespace ZensaLix.UIResources.Controls
                 _ownerOldLeft = Owner.Left;
                 Owner.LocationChanged += Owner_LocationChanged;
                 Owner.SizeChanged += Owner_SizeChanged;
+                Window owner = Owner;
+                this.Closed += (s, args) =>
+                {
+                    owner.LocationChanged -= Owner_LocationChanged;
+                    owner.SizeChanged -= Owner_SizeChanged;
+                };
             }
         }
 
@@ -320,6 +326,7 @@ namespace ZensaLix.UIResources.Controls
 
                 // The drag cursor is built once per press, because the outline's placement depends
                 // on where inside the window the press landed.
+                MyCursor?.Dispose();
                 MyCursor = CreateMyCursor(e.GetPosition(this));
             }
         }
@@ -408,22 +415,22 @@ namespace ZensaLix.UIResources.Controls
             GetCursorPos(ref _newScreenPosition);
 
             if (_newScreenPosition.X - _leftButtonDownTicketBarPoint.X < _parentElementPoint.X ||
-                _newScreenPosition.X + this.ActualWidth - _leftButtonDownTicketBarPoint.X > _parentElementPoint.X + _parentWidth ||
+                _newScreenPosition.X + this.ActualWidth * VisualHelper.SystemDpiSize - _leftButtonDownTicketBarPoint.X > _parentElementPoint.X + _parentWidth * VisualHelper.SystemDpiSize ||
                 _newScreenPosition.Y - _leftButtonDownTicketBarPoint.Y < _parentElementPoint.Y ||
-                _newScreenPosition.Y + this.ActualHeight - _leftButtonDownTicketBarPoint.Y > _parentElementPoint.Y + _parentHeight)
+                _newScreenPosition.Y + this.ActualHeight * VisualHelper.SystemDpiSize - _leftButtonDownTicketBarPoint.Y > _parentElementPoint.Y + _parentHeight * VisualHelper.SystemDpiSize)
             {
                 // The clamped double is floored and parsed into the int field that SetCursorPos
                 // needs.
                 if (_newScreenPosition.X - _leftButtonDownTicketBarPoint.X < _parentElementPoint.X)
                     int.TryParse(Math.Floor(_parentElementPoint.X + _leftButtonDownTicketBarPoint.X).ToString(), out _limitX);
-                else if (_newScreenPosition.X + this.ActualWidth - _leftButtonDownTicketBarPoint.X > _parentElementPoint.X + _parentWidth)
-                    int.TryParse(Math.Floor(_parentElementPoint.X + _parentWidth - (this.ActualWidth - _leftButtonDownTicketBarPoint.X)).ToString(), out _limitX);
+                else if (_newScreenPosition.X + this.ActualWidth * VisualHelper.SystemDpiSize - _leftButtonDownTicketBarPoint.X > _parentElementPoint.X + _parentWidth * VisualHelper.SystemDpiSize)
+                    int.TryParse(Math.Floor(_parentElementPoint.X + _parentWidth * VisualHelper.SystemDpiSize - (this.ActualWidth * VisualHelper.SystemDpiSize - _leftButtonDownTicketBarPoint.X)).ToString(), out _limitX);
                 else
                     _limitX = _newScreenPosition.X;
                 if (_newScreenPosition.Y - _leftButtonDownTicketBarPoint.Y < _parentElementPoint.Y)
                     int.TryParse(Math.Floor(_parentElementPoint.Y + _leftButtonDownTicketBarPoint.Y).ToString(), out _limitY);
-                else if (_newScreenPosition.Y + this.ActualHeight - _leftButtonDownTicketBarPoint.Y > _parentElementPoint.Y + _parentHeight)
-                    int.TryParse(Math.Floor(_parentElementPoint.Y + _parentHeight - (this.ActualHeight - _leftButtonDownTicketBarPoint.Y)).ToString(), out _limitY);
+                else if (_newScreenPosition.Y + this.ActualHeight * VisualHelper.SystemDpiSize - _leftButtonDownTicketBarPoint.Y > _parentElementPoint.Y + _parentHeight * VisualHelper.SystemDpiSize)
+                    int.TryParse(Math.Floor(_parentElementPoint.Y + _parentHeight * VisualHelper.SystemDpiSize - (this.ActualHeight * VisualHelper.SystemDpiSize - _leftButtonDownTicketBarPoint.Y)).ToString(), out _limitY);
                 else
                     _limitY = _newScreenPosition.Y;
                 SetCursorPos(_limitX, _limitY);
@@ -434,12 +441,12 @@ namespace ZensaLix.UIResources.Controls
         /// The bitmap is three times the window size on each axis, and the dashed window-sized
         /// rectangle is offset so the grab point lies at the bitmap's centre. For example, with
         /// width 200 and grab X 50, the canvas is 600 wide and the rectangle starts at 300-50 =
-        /// 250. The size comes from Width and Height, not ActualWidth and ActualHeight.
+        /// 250. The size comes from ActualWidth and ActualHeight.
         /// </summary>
         private Cursor CreateMyCursor(Point point)
         {
-            int width = (int)(this.Width * VisualHelper.SystemDpiSize);
-            int height = (int)(this.Height * VisualHelper.SystemDpiSize);
+            int width = (int)(this.ActualWidth * VisualHelper.SystemDpiSize);
+            int height = (int)(this.ActualHeight * VisualHelper.SystemDpiSize);
             Bitmap canvas = new Bitmap(3 * width, 3 * height);
             Graphics graphics = Graphics.FromImage(canvas);
             graphics.SmoothingMode = SmoothingMode.HighQuality;
@@ -451,7 +458,9 @@ namespace ZensaLix.UIResources.Controls
             graphics.Flush();
             graphics.Dispose();
             pen.Dispose();
-            return BitmapCursor.CreateBmpCursor(canvas);
+            Cursor cursor = BitmapCursor.CreateBmpCursor(canvas);
+            canvas.Dispose();
+            return cursor;
         }
 
         /// <summary>
