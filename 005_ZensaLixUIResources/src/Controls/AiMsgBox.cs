@@ -132,6 +132,7 @@ namespace ZensaLix.UIResources.Controls
             // text.
             this.InitializeComponent();
             this.Loaded += AiMsgBox_Loaded;
+            this.Closed += (s, e) => { CloseFormTimer.Stop(); if (messageInfo == this) messageInfo = null; };
         }
 
         private void AiMsgBox_Loaded(object sender, RoutedEventArgs e)
