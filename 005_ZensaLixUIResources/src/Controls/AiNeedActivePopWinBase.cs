@@ -18,6 +18,8 @@ namespace ZensaLix.UIResources.Controls
         /// </summary>
         private static int _needActive;
 
+        private bool _decremented;
+
         /// <summary>
         /// 需要动态的数量
         /// </summary>
@@ -33,10 +35,11 @@ namespace ZensaLix.UIResources.Controls
         /// </summary>
         public void NeedActiveDecrement()
         {
-            // Only a visible window decrements. A window that later closes is decremented again by
-            // its Closed handler.
-            if (this.Visibility == Visibility.Visible)
+            // Only a visible window decrements, and only once. A window that later closes is not
+            // decremented again by its Closed handler.
+            if (this.Visibility == Visibility.Visible && !_decremented)
             {
+                _decremented = true;
                 NeedActive--;
             }
         }
@@ -54,7 +57,11 @@ namespace ZensaLix.UIResources.Controls
         {
             // The handler removes itself, so each window's close is counted once.
             this.Closed -= AiPopWin_Closed;
-            NeedActive--;
+            if (!_decremented)
+            {
+                _decremented = true;
+                NeedActive--;
+            }
         }
     }
 }
