@@ -468,8 +468,9 @@ namespace ZensaLix.UIResources.Controls
             // Width shrinks by the same amount that Left moves, which keeps the right edge fixed:
             // Left 100, Width 500 and a HorizontalChange of 10 give Left 110 and Width 490, with
             // the right edge still at 600.
-            this.Width = this.Width - e.HorizontalChange;
-            this.Left = this.Left + e.HorizontalChange;
+            double newWidth = Math.Max(this.Width - e.HorizontalChange, this.MinWidth);
+            this.Left = this.Left + (this.Width - newWidth);
+            this.Width = newWidth;
         }
         /// <summary>
         /// 上面Height
@@ -488,8 +489,9 @@ namespace ZensaLix.UIResources.Controls
             {
                 this.Height = this.ActualHeight;
             }
-            this.Height = this.Height - e.VerticalChange;
-            this.Top = this.Top + e.VerticalChange;
+            double newHeight = Math.Max(this.Height - e.VerticalChange, this.MinHeight);
+            this.Top = this.Top + (this.Height - newHeight);
+            this.Height = newHeight;
         }
         #endregion
 
@@ -520,7 +522,10 @@ namespace ZensaLix.UIResources.Controls
             // Content is cleared before Close so that the hosted element is detached and can be
             // hosted again elsewhere.
             this.Content = null;
-            _btnClose.Click -= new RoutedEventHandler(btn_close);
+            if (_btnClose != null)
+            {
+                _btnClose.Click -= new RoutedEventHandler(btn_close);
+            }
             this.Close();
         }
 
