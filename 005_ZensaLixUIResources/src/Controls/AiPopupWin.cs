@@ -106,14 +106,18 @@ namespace ZensaLix.UIResources.Controls
 
         static void _win_Closed(object sender, EventArgs e)
         {
-            if(_win != null)
+            var win = sender as AiPopWin;
+            if(win != null)
             {
-                _win.Content = null;
+                win.Content = null;
 
-                _win.OnBeforeClose -= _win_OnBeforeClose;
-                _win.Closed -= _win_Closed;
+                win.OnBeforeClose -= _win_OnBeforeClose;
+                win.Closed -= _win_Closed;
 
-                _win = null;
+                if (_win == win)
+                {
+                    _win = null;
+                }
             }
         }
     }
