@@ -68,12 +68,14 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
                 
                 var requestResult = HttpManager.GetInstance().SyncAddHttp(_downLoad, out strResponseString, out ex);
 
-                if (OnReturnComplete != null)
+                var downLoad = _downLoad;
+                var onReturnComplete = OnReturnComplete;
+                if (downLoad != null && onReturnComplete != null)
                 {
-                    _downLoad.OnDataComplete = OnReturnComplete;
+                    downLoad.OnDataComplete = onReturnComplete;
                     // The callback receives the request result with null message and data. The
                     // response text and exception from the call are not passed on.
-                    _downLoad.OnDataComplete(requestResult, null, null);
+                    downLoad.OnDataComplete(requestResult, null, null);
                 }
             }
         }
