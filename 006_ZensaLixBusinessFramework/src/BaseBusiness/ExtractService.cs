@@ -2,9 +2,9 @@
  * Extracts archives with SevenZipSharp, either in one blocking call or entry by entry on a
  * background worker that reports percentage progress and honours cancellation. The constructor
  * picks the 64-bit or 32-bit native library by operating system. Both extraction paths then set
- * the extractor's library again, to the 32-bit file, before they run. The asynchronous path keeps
- * the archive path, target folder and worker in fields that its work handler reads, so a second
- * call on the same instance overwrites them.
+ * the extractor's library again, to the 32-bit file, before they run. The asynchronous path hands
+ * the archive path and target folder to its worker as the work argument, and its work handler uses
+ * the worker that raised the event, so each call extracts its own archive.
  */
 using System;
 using System.ComponentModel;
@@ -104,7 +104,7 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
             _bgWork.WorkerSupportsCancellation = true;
             _bgWork.WorkerReportsProgress = true;
             _bgWork.DoWork += BgWorkOnDoWork;
-            _bgWork.RunWorkerAsync();
+            _bgWork.RunWorkerAsync(new[] { willExtractFile, extractDirectory });
             if (completedHandler != null)
             {
                 _bgWork.RunWorkerCompleted += completedHandler;
@@ -114,9 +114,11 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
         private void BgWorkOnDoWork(object sender, DoWorkEventArgs doWorkEventArgs)
         {
             string strDllPath = AppDomain.CurrentDomain.BaseDirectory;
+            var bgWork = (BackgroundWorker)sender;
+            var args = (string[])doWorkEventArgs.Argument;
             SevenZipCompressor.SetLibraryPath(strDllPath + "7z32.dll");
             SevenZipExtractor.SetLibraryPath(strDllPath + "7z32.dll");
-            using (SevenZipExtractor extractor = new SevenZipExtractor(File.OpenRead(_willExtractFile)))
+            using (SevenZipExtractor extractor = new SevenZipExtractor(File.OpenRead(args[0])))
             {
                 int finishedCount = 0;
                 int count = extractor.ArchiveFileData.Count;
@@ -126,18 +128,18 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
                     {
                         // Cancellation is checked before each entry, so entries already extracted
                         // stay on disk when the run stops.
-                        if (_bgWork.CancellationPending)
+                        if (bgWork.CancellationPending)
                         {
                             doWorkEventArgs.Cancel = true;
                             return;
                         }
                         finishedCount++;
-                        extractor.ExtractFiles(_extractDirectory, extractor.ArchiveFileData[i].Index);
+                        extractor.ExtractFiles(args[1], extractor.ArchiveFileData[i].Index);
                         // finishedCount rises before the entry is extracted. With 4 entries the
                         // reports are 25, 50, 75 and 100. An empty archive skips the loop and
                         // never divides.
                         int progressPercentage = finishedCount * 100 / count;
-                        _bgWork.ReportProgress(progressPercentage);
+                        bgWork.ReportProgress(progressPercentage);
                     }
                     catch (Exception ex)
                     {
@@ -148,7 +150,7 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
                     }
                     
                 }
-                _bgWork.ReportProgress(int.MaxValue);
+                bgWork.ReportProgress(int.MaxValue);
             }
         }
 
