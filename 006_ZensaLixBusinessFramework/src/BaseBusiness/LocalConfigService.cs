@@ -533,7 +533,7 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
                 try
                 {
                     var portalTypeNode = elem.Element("PortalType");
-                    if (portalTypeNode.Value != "Default")
+                    if (portalTypeNode == null || portalTypeNode.Value != "Default")
                         continue;
                     setitingInfo.PortalType = portalTypeNode == null
                         ? PortalTypes.YPSSORTING
