@@ -35,7 +35,8 @@ namespace ZensaLix.BusinessFramework.BaseBusiness
                         if (ni.OperationalStatus == OperationalStatus.Up)
                         {
                             _Mac = ni.GetPhysicalAddress().ToString();
-                            break;
+                            if (!String.IsNullOrEmpty(_Mac))
+                                break;
                         }
                     }
                 }
