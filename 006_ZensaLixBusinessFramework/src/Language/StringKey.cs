@@ -77,7 +77,7 @@ namespace ZensaLix.BusinessFramework.Language
                 }
                 else
                 {
-                    return "服务器连接失败，请检查网络是否正常！";
+                    return "未获取到配置项数据，请检查配置文件！";
                 }
             }
         }
