@@ -649,10 +649,15 @@ namespace ZensaLix.BusinessFramework.Models
                 }
             };
             // BackgroundWorker raises this event even when the callback throws, passing the
-            // exception in e.Error, so the dialog is hidden in both cases. The event runs on the
-            // starting thread's synchronization context when one exists.
+            // exception in e.Error; the dialog then shows that error instead of hiding. The event
+            // runs on the starting thread's synchronization context when one exists.
             worker.RunWorkerCompleted += (s, e) =>
             {
+                if (e.Error != null)
+                {
+                    ShowMessageDialog(e.Error.Message, null);
+                    return;
+                }
                 MessageDialogVisible = false;
             };
             worker.RunWorkerAsync();
