@@ -160,8 +160,8 @@ namespace ZensaLix.BusinessFramework.RemoteHelpers
             {
                 if (respBase.ResultStatus == GeneralYesNo.Yes)
                 {
-                    GetResultMessage<TResp>(resp, out returnMsg);
                     resp = JsonConvertUtils.JsonToObject<TResp>(respJson);
+                    GetResultMessage<TResp>(resp, out returnMsg);
                 }
                 else
                 {
@@ -175,9 +175,9 @@ namespace ZensaLix.BusinessFramework.RemoteHelpers
                 return respBase.ResultStatus == GeneralYesNo.Yes;
             }
 
-            returnMsg = respBase.message;
-            resp = JsonConvertUtils.JsonToObject<TResp>(JsonConvertUtils.ObjToJson(respBase));
-            return respBase.ResultStatus == GeneralYesNo.Yes;
+            returnMsg = string.Empty;
+            resp = default(TResp);
+            return false;
 
         }
         //用于支持初始数据部分下载
