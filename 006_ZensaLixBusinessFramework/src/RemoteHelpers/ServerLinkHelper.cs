@@ -77,6 +77,12 @@ namespace ZensaLix.BusinessFramework.RemoteHelpers
                             webResponse = (HttpWebResponse)webRequest.EndGetResponse(ar);
                             CanLinkToService = true;
                         }
+                        catch (WebException ex)
+                        {
+                            if (ex.Response != null)
+                                ex.Response.Close();
+                            CanLinkToService = false;
+                        }
                         catch
                         {
                             CanLinkToService = false;
