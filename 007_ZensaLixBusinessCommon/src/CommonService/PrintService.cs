@@ -126,15 +126,15 @@ namespace ZensaLix.BusinessCommon.CommonService
                 // the caller.
                 if (!BusinessFactory.GetInstance().GetJsonDataService<GetManyPrintDataReq, GetManyPrintDataResp>().GetJsonData(req, out resp, out responseString, true, "application/json; charset=UTF-8", 3))
                 {
-                    printDatas.status = resp.status;
-                    printDatas.message = resp.message;
+                    printDatas.status = resp?.status;
+                    printDatas.message = resp?.message;
                     return printDatas;
                 }
                 // A successful call that returns no rows still fails for printing and is reported
                 // as having no printable data.
                 if (resp == null || resp.data == null || resp.data.Count < 1)
                 {
-                    printDatas.status = resp.status;
+                    printDatas.status = resp?.status;
                     printDatas.message = "无可打印数据";
                     return printDatas;
                 }
@@ -150,13 +150,13 @@ namespace ZensaLix.BusinessCommon.CommonService
                 GetManyPrintDataResp resp = new GetManyPrintDataResp();
                 if (!BusinessFactory.GetInstance().GetJsonDataService<GetManyPrintDataReq, GetManyPrintDataResp>().GetJsonData(req, out resp, out responseString, true, "application/x-www-form-urlencoded", 3))
                 {
-                    printDatas.status = resp.status;
-                    printDatas.message = resp.message;
+                    printDatas.status = resp?.status;
+                    printDatas.message = resp?.message;
                     return printDatas;
                 }
                 if (resp == null || resp.data == null || resp.data.Count < 1)
                 {
-                    printDatas.status = resp.status;
+                    printDatas.status = resp?.status;
                     printDatas.message = "无可打印数据";
                     return printDatas;
                 }
@@ -178,13 +178,13 @@ namespace ZensaLix.BusinessCommon.CommonService
 
                 if (!result)
                 {
-                    printDatas.status = resp.status;
-                    printDatas.message = resp.message;
+                    printDatas.status = resp?.status;
+                    printDatas.message = resp?.message;
                     return printDatas;
                 }
                 if (resp == null || resp.data == null || resp.data.Count < 1)
                 {
-                    printDatas.status = resp.status;
+                    printDatas.status = resp?.status;
                     printDatas.message = "无可打印数据";
                     return printDatas;
                 }
@@ -455,8 +455,8 @@ namespace ZensaLix.BusinessCommon.CommonService
             var resp = new GetPackagePrintDataResp();
             if (!BusinessFactory.GetInstance().GetJsonDataService<GetPackagePrintDataReq, GetPackagePrintDataResp>().GetJsonData(req, out resp, out string responseString, true, "application/json; charset=UTF-8", 0))
             {
-                printDatas.status = resp.status;
-                printDatas.message = resp.message;
+                printDatas.status = resp?.status;
+                printDatas.message = resp?.message;
                 DispatcherUtils.Invoke(() =>
                 {
                     AiPopupMsgBox.Show("获取打印数据失败", "提示", MessageImage.Warn);
@@ -650,6 +650,7 @@ namespace ZensaLix.BusinessCommon.CommonService
                                 // Text that fits is drawn on one line at its point.
                                 g.DrawString(item.title, font, brush, printPointF);
                             }
+                            font.Dispose();
                         }
                         else
                         {
@@ -709,6 +710,7 @@ namespace ZensaLix.BusinessCommon.CommonService
                         //打印当前页，且还有下一页打印则传递一个Print事件
                         e.HasMorePages = true;
                     }
+                    brush.Dispose();
                 }
                 catch (Exception ex)
                 {
