@@ -22,13 +22,14 @@ namespace WinSorting.Tests
 		{
 			using (var backend = BackendCollection.Start())
 			{
-				backend.Answer("/sortApi/login/login", "{\"status\":\"1\",\"message\":\"\",\"data\":{\"sid\":\"S1\",\"token\":\"T1\",\"user_name\":\"admin\"}}");
+				backend.Answer("/sortApi/login/login", "{\"status\":\"1\",\"message\":\"欢迎\",\"data\":{\"sid\":\"S1\",\"token\":\"T1\",\"user_name\":\"admin\"}}");
 				LoginResp resp;
 				string msg;
 				bool ok = BusinessFactory.GetInstance().GetJsonDataService<LoginReq, LoginResp>().GetJsonData(new LoginReq { name = "admin", password = "p w" }, out resp, out msg);
 
 				Assert.True(ok);
 				Assert.Equal("T1", resp.data.token);
+				Assert.Equal("欢迎", msg);
 				var sent = backend.Last("/sortApi/login/login");
 				Assert.Equal("GET", sent.Method);
 				Assert.Contains("name=admin", sent.Query);
@@ -70,6 +71,8 @@ namespace WinSorting.Tests
 				string msg;
 				Assert.False(BusinessFactory.GetInstance().GetJsonDataService<LoginReq, LoginResp>().GetJsonData(new LoginReq { name = "admin", password = "x" }, out resp, out msg));
 				Assert.Equal("密码错误", msg);
+				backend.Answer("/sortApi/login/login", "");
+				Assert.False(BusinessFactory.GetInstance().GetJsonDataService<LoginReq, LoginResp>().GetJsonData(new LoginReq { name = "admin", password = "x" }, out resp, out msg));
 			}
 			LoginResp none;
 			string downMsg;
