@@ -40,9 +40,11 @@ namespace WinSorting.Tests
 			{
 				backend.Answer("/api/fail", "oops", 500);
 				string time;
-				var reply = HttpJsonRequest.SendRequest("{}", backend.Url + "api/fail", out time, new WebHeaderCollection(), null, RequestMethods.POST, retryCounts: 1);
+				var headers = new WebHeaderCollection { { HttpRequestHeader.ContentType, "application/json" } };
+				var reply = HttpJsonRequest.SendRequest("{}", backend.Url + "api/fail", out time, headers, null, RequestMethods.POST, retryCounts: 1);
 				Assert.StartsWith("{\"status\":0,\"message\":", reply);
 				Assert.Equal(2, backend.Requests.Count);
+				Assert.Equal("application/json", backend.Last("/api/fail").Headers["Content-Type"]);
 			}
 			string unused;
 			var down = HttpJsonRequest.SendRequest("{}", "http://127.0.0.1:" + TestBackend.FreePort() + "/api", out unused, new WebHeaderCollection(), null);
