@@ -211,7 +211,7 @@ namespace ZensaLix.HttpCommon
                 {"device", "win-sorting"},
                 {"uuid", Dns.GetHostName()},
                 {"body", success=="1"?null:req},
-                {"version", "15.5.0"}
+                {"version", BaseConstants.AppVersion}
             };
             Log.Write(Log.LogType.Normal, logDic, "", "");
             result = retValue;

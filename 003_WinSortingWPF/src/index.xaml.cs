@@ -89,7 +89,7 @@ namespace WinSorting.WPF
         /// </summary>
         private void Index_Loaded(object sender, RoutedEventArgs e)
         {
-            txtVersion.Text = "版本号:15.5.0";
+            txtVersion.Text = "版本号:" + AppConsts.AppVersion;
             txtUserName.Text = ContextService.GlobalContext.CurrentLoginUser.data.cn_name;
             ShowOrHideAccounts();
             Task.Run(() =>

@@ -371,7 +371,7 @@ namespace WinSorting.WPF.ViewModels
                     // The registry value is used when present; otherwise WriteMachineCode supplies
                     // one.
                     uploadReq.device_id = IniUtils.ReadRegistry("MachineID") ?? IniUtils.WriteMachineCode();
-                    uploadReq.app_version = "15.5.0";
+                    uploadReq.app_version = AppConsts.AppVersion;
                     uploadReq.expand = "{\"mobile_model\":\"windows\",\"mobile_sys_version\":\"6.6\"}";
                     // Exceptions from the report are swallowed, so a failed report does not turn a
                     // successful login into a failure; errMsg is overwritten but not read again on
