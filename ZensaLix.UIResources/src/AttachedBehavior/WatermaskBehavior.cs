@@ -2,9 +2,9 @@
  * Shows placeholder text over a control while it is empty by adding and removing an adorner that
  * draws the text. Setting the Watermask attached property hooks Loaded on any control. For a
  * TextBox or ComboBox it also hooks LostFocus to show the banner, GotFocus to remove it, and
- * IsVisibleChanged to do either, and TextChanged removes it once text arrives. The other handlers act
- * only while ShouldShowCueBanner says the control is empty. Watermask, FontSize and Foreground are read when an adorner is created, so later
- * changes affect only later showings.
+ * IsVisibleChanged to do either, and TextChanged removes it once text arrives. The other handlers
+ * act only while ShouldShowCueBanner says the control is empty. Watermask, FontSize and Foreground
+ * are read when an adorner is created, so later changes affect only later showings.
  */
 using ZensaLix.UIResources.Controls;
 using System.Windows;
