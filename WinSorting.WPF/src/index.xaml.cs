@@ -8,7 +8,6 @@
  * calendar two and the option tags fill the selected dates, and the mfgDateComplete callback
  * decides when the calendars are reset.
  */
-using System.Linq;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
