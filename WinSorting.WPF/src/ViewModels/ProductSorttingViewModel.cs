@@ -424,8 +424,11 @@ namespace WinSorting.WPF.ViewModels
                 // empties the flat list and shows the empty state.
                 if (resp.data.Count < 1)
                 {
-                    CommodityList.Clear();
-                    NoDataVisibility = Visibility.Visible;
+                    DispatcherUtils.Invoke(new Action(() =>
+                    {
+                        CommodityList.Clear();
+                        NoDataVisibility = Visibility.Visible;
+                    }));
                     return;
                 }
                 #endregion
@@ -554,8 +557,8 @@ namespace WinSorting.WPF.ViewModels
                 DispatcherUtils.Invoke(new Action(() =>
                 {
                     NoDataVisibility = Visibility.Visible;
+                    CommodityList.Clear();
                 }));
-                CommodityList.Clear();
                 return;
             }
             else
