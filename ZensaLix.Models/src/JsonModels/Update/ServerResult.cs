@@ -1,7 +1,9 @@
 /*
  * ResultCode and ResultMessage are two views of one value. Reading the message recomputes it from
- * the enum text of ResultCode. Writing a message parses it back into a ServerResults value.
+ * the enum text of ResultCode. Writing a message that names a ServerResults value sets that code;
+ * null or other text leaves the code as it is.
  */
+using System;
 using ZensaLix.Models.Interfaces.Json;
 using ZensaLix.Utils;
 
@@ -29,8 +31,9 @@ namespace ZensaLix.Models.JsonModels.Update
             }
             set
             {
-                // A null message makes value.ToString() throw before anything is stored.
-                ResultCode = EnumUtils.StringToEnum<ServerResults>(value.ToString());
+                var code = EnumUtils.StringToEnum<ServerResults>(value);
+                if (Enum.IsDefined(typeof(ServerResults), code))
+                    ResultCode = code;
                 // The getter overwrites _resultMessage on every read, so the text stored here is
                 // not what is returned.
                 _resultMessage = value;
