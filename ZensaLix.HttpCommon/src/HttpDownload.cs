@@ -322,12 +322,27 @@ namespace ZensaLix.HttpCommon
             // 传递json
             if (!string.IsNullOrEmpty(RequestJson))
             {
+                try
+                {
                 byte[] jsonBytes = Encoding.UTF8.GetBytes(RequestJson);
                 request.ContentLength = jsonBytes.Length;
                 // The body is written and its stream closed before AsynDownload calls GetResponse.
                 Stream reqStream = request.GetRequestStream();
                 reqStream.Write(jsonBytes, 0, jsonBytes.Length);
                 reqStream.Close();
+                }
+                catch (Exception ex)
+                {
+                    // The request never reached AsynDownload: LocalUrl goes back to the final path and
+                    // the failure is reported like one there.
+                    LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - TmpName.Length);
+                    if (OnDataComplete != null)
+                    {
+                        OnDataComplete(false, "文件下载出现异常！", ex);
+                    }
+                    WorkState = WorkState.Complete;
+                    return;
+                }
             }
 
             AsynDownload(request, fileInfo);
@@ -350,11 +365,26 @@ namespace ZensaLix.HttpCommon
             request.ContentLength = 0;
 
             // 传递json
+            try
+            {
             byte[] jsonBytes = Encoding.UTF8.GetBytes(RequestJson);
             request.ContentLength = jsonBytes.Length;
             Stream reqStream = request.GetRequestStream();
             reqStream.Write(jsonBytes, 0, jsonBytes.Length);
             reqStream.Close();
+            }
+            catch (Exception ex)
+            {
+                // The request never reached AsynDownload: LocalUrl goes back to the final path and
+                // the failure is reported like one there.
+                LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - TmpName.Length);
+                if (OnDataComplete != null)
+                {
+                    OnDataComplete(false, "文件下载出现异常！", ex);
+                }
+                WorkState = WorkState.Complete;
+                return;
+            }
             AsynDownload(request, fileInfo);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Threading;
 using Xunit;
@@ -69,6 +70,26 @@ namespace WinSorting.Tests
 				Assert.True(success);
 				Assert.Equal("{\"status\":1}", reply);
 				Assert.Equal("{\"b\":2}", backend.Last("/api/job").Body);
+			}
+		}
+
+		[Fact]
+		public void DownloadWhoseRequestBodyCannotBeSentReportsFailureOnTheFinalPath()
+		{
+			string local = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+			string down = "http://127.0.0.1:" + TestBackend.FreePort() + "/files";
+			var cloud = new HttpDownload(new WebHeaderCollection(), null);
+			var posted = new HttpDownload(new WebHeaderCollection(), null) { RequestJson = "{\"id\":1}" };
+			foreach (var download in new[] { cloud, posted })
+			{
+				bool? result = null;
+				download.SetParam(down, local, null);
+				download.OnDataComplete = (ok, text, ex) => result = ok;
+				if (download == cloud) download.CloudDiskDoWork(); else download.DoWork();
+
+				Assert.False(result);
+				Assert.Equal(WorkState.Complete, download.WorkState);
+				Assert.Equal(local, download.LocalUrl);
 			}
 		}
 	}
