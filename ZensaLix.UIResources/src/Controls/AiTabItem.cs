@@ -74,9 +74,7 @@ namespace ZensaLix.UIResources.Controls
                 if (_selected != value)
                 {
                     _selected = value;
-                    // The notification uses the name "IsSelected", so listeners must watch that
-                    // name rather than "Selected".
-                    this.OnPropertyChanged(new PropertyChangedEventArgs("IsSelected"));
+                    this.OnPropertyChanged(new PropertyChangedEventArgs("Selected"));
 
                     // The delegate is copied to a local before the null check, so an unsubscribe
                     // between the check and the call cannot cause a null invocation.
