@@ -756,7 +756,7 @@ namespace ZensaLix.BusinessCommon.CommonService
             PaperSize ps = new PaperSize("Your Paper Name", 60, 40);
             ps.RawKind = 150;
             printDoc.DefaultPageSettings.PaperSize = ps;
-            printDoc.DefaultPageSettings.Margins = new Margins(60, 60, 60, 640);//设置页边距 
+            printDoc.DefaultPageSettings.Margins = new Margins(0, 0, 0, 0);//设置页边距 
             //当打印机第一次打印时被调用，在此可以执行打印文档的初始化操作等
             printDoc.BeginPrint += (sender, e) =>
             {
