@@ -301,6 +301,20 @@ namespace ZensaLix.HttpCommon
         }
 
         /// <summary>
+        /// The request body could not be sent, so the request never reached AsynDownload: LocalUrl
+        /// goes back to the final path and the failure is reported like one there.
+        /// </summary>
+        void BodyNotSent(Exception ex)
+        {
+            LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - TmpName.Length);
+            if (OnDataComplete != null)
+            {
+                OnDataComplete(false, "文件下载出现异常！", ex);
+            }
+            WorkState = WorkState.Complete;
+        }
+
+        /// <summary>
         /// Entry point run by the pool: prepare, build the request, post RequestJson if present,
         /// then download.
         /// </summary>
@@ -333,14 +347,7 @@ namespace ZensaLix.HttpCommon
                 }
                 catch (Exception ex)
                 {
-                    // The request never reached AsynDownload: LocalUrl goes back to the final path and
-                    // the failure is reported like one there.
-                    LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - TmpName.Length);
-                    if (OnDataComplete != null)
-                    {
-                        OnDataComplete(false, "文件下载出现异常！", ex);
-                    }
-                    WorkState = WorkState.Complete;
+                    BodyNotSent(ex);
                     return;
                 }
             }
@@ -375,14 +382,7 @@ namespace ZensaLix.HttpCommon
             }
             catch (Exception ex)
             {
-                // The request never reached AsynDownload: LocalUrl goes back to the final path and
-                // the failure is reported like one there.
-                LocalUrl = LocalUrl.Substring(0, LocalUrl.Length - TmpName.Length);
-                if (OnDataComplete != null)
-                {
-                    OnDataComplete(false, "文件下载出现异常！", ex);
-                }
-                WorkState = WorkState.Complete;
+                BodyNotSent(ex);
                 return;
             }
             AsynDownload(request, fileInfo);
